@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no behaviour yet.
+/// </summary>
+public class CutSceneManager : MonoBehaviour {
+	
+	void Awake() {
+		
+	}
+	
+	void Update() {
+		
+	}
+}

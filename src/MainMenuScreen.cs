@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class MainMenuScreen : MonoBehaviour {
+	void Start () {
+        LevelSettings.RandomTileSet();
+	}
+}
