@@ -84,3 +84,17 @@ public class Anim
     #endregion
 
 }
+
+public class Frm
+{
+    public bool lastFrame;
+    public float exposure;
+    public Sprite sprite;
+
+    public Frm(Sprite sprite)
+    {
+        this.sprite = sprite;
+        // Default time each frame is shown, 0.06 s or about 16.7 frames per second.
+        exposure = 0.06f;
+    }
+}

@@ -70,7 +70,7 @@ public class ComboCounter : MonoBehaviour {
 			EnemyBrain ebrain = GameControls.EnemyIn(caller);
 			if (ebrain != null && StateSaver.RUNECOUNT > 0 && points > 0) {
 				
-				if (ebrain.skulltype == EnemyBrain.SkullType.death) DPrtcls.Spawn(DPrtcls.Type.deathskull, ebrain.POSITION, ebrain.scon);
+				if (ebrain.skulltype == EnemyBrain.SkullType.normal) DPrtcls.Spawn(DPrtcls.Type.deathskull, ebrain.POSITION, ebrain.scon);
 				if (ebrain.skulltype == EnemyBrain.SkullType.robot) DPrtcls.Spawn(DPrtcls.Type.robotskull, ebrain.POSITION, ebrain.scon);
 				if (ebrain.skulltype == EnemyBrain.SkullType.big) {
 					DPrtcls.Spawn(5, DPrtcls.Type.bigblood, ebrain.transform.position, ebrain.scon);

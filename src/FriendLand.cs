@@ -295,7 +295,7 @@ public class FriendLand : MonoBehaviour {
 		CreateMesh cm = FindObjectOfType<CreateMesh>();
 		
 		cm.GenMesh();
-		cm.color = Camera.main.backgroundColor.BlendColors(Color.black,.25f,1);
+		cm.color = COLBOT.BlendColors(Camera.main.backgroundColor, Color.black,.25f,1);
 
 	}
 	

@@ -114,7 +114,7 @@ public class PlayerItemSpawner : MonoBehaviour {
 		
 		int backpackitem = -1;
 		if (backpack != null){
-			if (backpack.mType == Backpack.Type.regular){
+			if (backpack.mType == Backpack.Type.reload){
 				backpackitem = 0;
 			}
 			if (backpack.mType == Backpack.Type.explosion){

@@ -11,7 +11,7 @@ public class RobotKingSprite : MonoBehaviour {
 
 	public int FRAME {
 		get {
-			return scon.FRAME;
+			return scon.FRAMEINDEX;
 		}
 	}
 

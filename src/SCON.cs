@@ -253,7 +253,7 @@ public class SCON : MonoBehaviour {
 		return rends[index].transform.localScale;
 	}
 
-	public void SetScaleTarget(float x, float y, float scalelerpz = -1){
+	public void SetScaleTarget(float x, float y = 1, float scalelerpz = -1){
 		scale = new Vector2(x,y);
 		if(scalelerpz>0){
 			scaz = scalelerpz;
@@ -322,7 +322,7 @@ public class SCON : MonoBehaviour {
 		anim.LoadSprites(filename);
 	}
 
-	public void AddAnimation(string animname, int startframe, int animlength, bool randstart=true){
+	public void AddAnimation(string animname, int startframe, int animlength = 1, bool randstart=true){
 		anim.AddAnimation(animname, startframe, animlength, randstart);
 	}
 

@@ -161,7 +161,7 @@ public class SFX : MonoBehaviour {
 		fading = true;
 	}
 
-	public AudioClip PLAY(string name, float vol, float pitch, bool looping=false){
+	public AudioClip PLAY(string name, float vol = 1, float pitch = 1, bool looping=false){
 		AudioClip clip = null;
 		if(clips==null){
 			return null;

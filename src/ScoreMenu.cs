@@ -443,7 +443,7 @@ public class ScoreMenu : MonoBehaviour
             if (randomworld == 3)
                 worldname = "FartWorld";
 
-            CurrentLevelCounter.StartNewGame(worldname, noammo: true);
+            CurrentLevelCounter.StartNewGame(worldname, resetStats: true);
             StemHandler.PlayerBackAlive();
         }
         else

@@ -229,7 +229,7 @@ public class SoundEffectsBank : MonoBehaviour
 
     public void HeadPickup (PlayerHead.HeadType type)
     {
-        if (type == PlayerHead.HeadType.normal)   sfx.PLAYDETACHED ("sfx_head_pickup_01", 0.3f, 0.8f);
+        if (type == PlayerHead.HeadType.skull)   sfx.PLAYDETACHED ("sfx_head_pickup_01", 0.3f, 0.8f);
         if (type == PlayerHead.HeadType.brick)    sfx.PLAYDETACHED ("Head_Bighead");
         if (type == PlayerHead.HeadType.teddy)    sfx.PLAYDETACHED ("Head_Cunthead");
         if (type == PlayerHead.HeadType.ghost)    sfx.PLAYDETACHED ("Head_firehead");
@@ -242,7 +242,7 @@ public class SoundEffectsBank : MonoBehaviour
 
     public void HeadDrop (PlayerHead.HeadType type)
     {
-        if (type == PlayerHead.HeadType.normal)   sfx.PLAYDETACHED ("sfx_head_pickup_01", 0.3f, 1.2f);
+        if (type == PlayerHead.HeadType.skull)   sfx.PLAYDETACHED ("sfx_head_pickup_01", 0.3f, 1.2f);
         if (type == PlayerHead.HeadType.brick)    sfx.PLAYDETACHED ("Head_Bighead", 1, 1.5f);
         if (type == PlayerHead.HeadType.teddy)    sfx.PLAYDETACHED ("Head_Cunthead", 1, 1.5f);
         if (type == PlayerHead.HeadType.ghost)    sfx.PLAYDETACHED ("Head_firehead", 1, 1.5f);
@@ -279,7 +279,7 @@ public class SoundEffectsBank : MonoBehaviour
     {
         sfx.PLAYDETACHED ("sfx_toggle");
         sfx.PLAYDETACHED ("sfx_small_detail_11");
-        if (t == Backpack.Type.simple)          sfx.PLAYDETACHED ("Backpack_small_pickup");
+        if (t == Backpack.Type.reload)          sfx.PLAYDETACHED ("Backpack_small_pickup");
         if (t == Backpack.Type.explosion)       sfx.PLAYDETACHED ("Backpack_chickenleg pickup");
         if (t == Backpack.Type.fastShot)        sfx.PLAYDETACHED ("Backpack_shark_recharge");
         if (t == Backpack.Type.invincibility)   sfx.PLAYDETACHED ("Backpack_Godbox_pickup");
@@ -290,7 +290,7 @@ public class SoundEffectsBank : MonoBehaviour
 
     public void BackpackUse (Backpack.Type t)
     {
-        if (t == Backpack.Type.simple)         sfx.PLAYDETACHED ("Backpack_small_pickup");
+        if (t == Backpack.Type.reload)         sfx.PLAYDETACHED ("Backpack_small_pickup");
         if (t == Backpack.Type.explosion)      sfx.PLAYDETACHED ("Backpack_chickenleg pickup");
         if (t == Backpack.Type.fastShot)       sfx.PLAYDETACHED ("Backpack_shark_recharge");
         if (t == Backpack.Type.invincibility)  sfx.PLAYDETACHED ("Backpack_Godbox_pickup");
@@ -304,7 +304,7 @@ public class SoundEffectsBank : MonoBehaviour
         if (t == Backpack.Type.explosion)      sfx.PLAYDETACHED ("Backpack_chickenleg recharge");
         if (t == Backpack.Type.fastShot)       sfx.PLAYDETACHED ("Backpack_shark_pickup");
         if (t == Backpack.Type.invincibility)  sfx.PLAYDETACHED ("Backpack_Godbox_recharge");
-        if (t == Backpack.Type.simple)         sfx.PLAYDETACHED ("Backpack_small_recharge");
+        if (t == Backpack.Type.reload)         sfx.PLAYDETACHED ("Backpack_small_recharge");
         if (t == Backpack.Type.ankh)           sfx.PLAYDETACHED ("sfx_ankh_put on");
         if (t == Backpack.Type.ball)           sfx.PLAYDETACHED ("sfx_ballbackpack");
     }

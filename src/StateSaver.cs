@@ -373,7 +373,7 @@ public class StateSaver : MonoBehaviour
     /// combo above 1 adds distortion of 0.02 per kill, capped at 0.7 (reached at 35), and -1 is
     /// passed otherwise.
     /// </summary>
-    IEnumerable SoundFilters()
+    IEnumerator SoundFilters()
     {
         while (true)
         {
