@@ -85,7 +85,12 @@ namespace UnityEngine
         public static void Log(object message) { sink(message == null ? "Null" : message.ToString()); }
         public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
-        public static void LogException(Exception exception) { sink(exception.ToString()); }
+        /// <summary>The exception with the scripts' part of its stack, as Unity's console shows it.</summary>
+        public static void LogException(Exception exception)
+        {
+            sink(string.Join(Environment.NewLine, exception.ToString().Split('\n')
+                .Select(l => l.TrimEnd('\r')).Where(l => !l.Contains(" System.Reflection.") && !l.Contains(" InvokeStub_"))));
+        }
         public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }

@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+/// <summary>
+/// The start: plays Unity's part. It builds the first scene, runs frames at 60 a second of game
+/// time, presses the keys of a keys file and prints what happens.
+/// Usage: play [scene] [--keys FILE] [--seconds N] [--seed N]
+/// </summary>
+public static class Program
+{
+    /// <summary>One press: the time in seconds, the key's Unity name and how long it is held.</summary>
+    public struct Press { public float at; public string key; public float hold; }
+
+    public static int Main(string[] args)
+    {
+        string scene = Scenes.First, keysFile = null;
+        float seconds = 30f;
+        int seed = 1;
+        for (int i = 0; i < args.Length; i++)
+        {
+            if (args[i] == "--keys") keysFile = args[++i];
+            else if (args[i] == "--seconds") seconds = float.Parse(args[++i], CultureInfo.InvariantCulture);
+            else if (args[i] == "--seed") seed = int.Parse(args[++i], CultureInfo.InvariantCulture);
+            else if (!args[i].StartsWith("--")) scene = args[i];
+            else { Console.Error.WriteLine("usage: play [scene] [--keys FILE] [--seconds N] [--seed N]"); return 2; }
+        }
+        if (!Scenes.Has(scene)) { Console.Error.WriteLine("no scene named " + scene); return 2; }
+        List<Press> presses = keysFile == null ? new List<Press>() : ReadKeys(File.ReadAllLines(keysFile));
+
+        Debug.sink = line => Console.WriteLine(Stamp() + line);
+        Text.changed = (text, value) => Console.WriteLine(Stamp() + "text: " + value);
+        Start(seed);
+        Run(scene, presses, seconds);
+        Console.WriteLine(Stamp() + "end in scene " + SceneManager.GetActiveScene().name);
+        Console.WriteLine(Summary());
+        return 0;
+    }
+
+    static string Stamp() { return "[" + Time.unscaledTime.ToString("0.00", CultureInfo.InvariantCulture) + "] "; }
+
+    public static List<Press> ReadKeys(IEnumerable<string> lines)
+    {
+        var list = new List<Press>();
+        foreach (string line in lines)
+        {
+            string[] p = line.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (p.Length < 2 || p[0].StartsWith("#")) continue;
+            // A key name may have a space in it ("left shift"): the hold is the last word.
+            float hold = 0.1f;
+            bool hasHold = p.Length > 2 && float.TryParse(p[p.Length - 1], NumberStyles.Float, CultureInfo.InvariantCulture, out hold);
+            if (!hasHold) hold = 0.1f;
+            string key = string.Join(" ", p.Skip(1).Take(p.Length - (hasHold ? 2 : 1)));
+            list.Add(new Press { at = float.Parse(p[0], CultureInfo.InvariantCulture), key = key, hold = hold });
+        }
+        return list;
+    }
+
+    /// <summary>Seeds Random, builds the prefabs and hands the scene table to the SceneManager.</summary>
+    public static void Start(int seed)
+    {
+        UnityEngine.Random.InitState(seed);
+        if (Prefabs.player == null) Prefabs.Build();
+        SceneManager.builder = Scenes.Build;
+        SceneManager.loaded = name => Debug.Log("scene " + name + " loaded");
+    }
+
+    /// <summary>Loads the scene (if one is named), then runs frames until the time is up or the
+    /// game quits.</summary>
+    public static void Run(string scene, List<Press> presses, float seconds)
+    {
+        if (scene != null) SceneManager.LoadNow(scene);
+        float start = Time.unscaledTime;
+        var held = new List<Press>();
+        while (Time.unscaledTime - start < seconds && !Engine.quitRequested)
+        {
+            float t = Time.unscaledTime - start;
+            foreach (Press p in presses.Where(p => p.at <= t && !held.Contains(p)).ToList())
+            {
+                Input.Press(p.key);
+                held.Add(p);
+                presses.Remove(p);
+            }
+            foreach (Press p in held.Where(p => p.at + p.hold <= t).ToList())
+            {
+                Input.Release(p.key);
+                held.Remove(p);
+            }
+            Engine.Frame();
+        }
+        if (Engine.quitRequested) Debug.Log("the game quit");
+    }
+
+    /// <summary>The end state: root objects, and the player's place, health and gear.</summary>
+    public static string Summary()
+    {
+        var lines = new List<string>();
+        var roots = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null).Select(g => g.name);
+        lines.Add("root objects: " + string.Join(", ", roots.Distinct()));
+        Player player = GameControls.player;
+        if (player == null) lines.Add("no player");
+        else
+        {
+            LifeShit life = player.GetComponent<LifeShit>();
+            lines.Add("player at " + (Vector2)player.transform.position + ", health " + life.HEALTH + (life.DEAD ? " (dead)" : ""));
+            lines.Add("gear: head " + (player.head != null ? player.head.name : "none") + ", gun "
+                + (player.gun != null ? player.gun.name : "none") + ", backpack " + (player.backpack != null ? player.backpack.name : "none"));
+        }
+        return string.Join(Environment.NewLine, lines);
+    }
+}

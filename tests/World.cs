@@ -1,0 +1,28 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+/// <summary>Starts scenes through play/'s tables and runs frames, from an empty world each time.</summary>
+static class World
+{
+    public static void Load(string scene)
+    {
+        foreach (GameObject go in Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
+            Object.DestroyImmediate(go);
+        Input.ReleaseAll();
+        Time.timeScale = 1f;
+        Engine.quitRequested = false;
+        Program.Start(1);
+        SceneManager.LoadNow(scene);
+    }
+
+    /// <summary>Runs frames for the given seconds of unscaled time, pressing the keys given as
+    /// "time key hold" lines, times counted from now.</summary>
+    public static void Run(float seconds, params string[] keys)
+    {
+        Program.Run(null, Program.ReadKeys(keys), seconds);
+    }
+
+    public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+}
