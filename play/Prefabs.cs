@@ -7,7 +7,7 @@ using static Table;
 /// from it, in the order their Awakes need. Prefabs stay out of the scene and are never woken;
 /// their copies are. The art is blank. Tuning values come from the scripts' defaults and comments.
 /// </summary>
-public static class Prefabs
+public static partial class Prefabs
 {
     public static GameObject inputPrompt, particle, bullet, player, rune, ammo, heart, coin;
     public static GameObject gonnerLogo, inGameMenu, highscoreText, creditsText;
@@ -58,6 +58,13 @@ public static class Prefabs
         return Sprite(name, "sprites", "Pickup").With<LightCreator>().With<PhysicsObject>().With<Loot>().With<T>();
     }
 
+    // Each part of the table builds its prefabs.
+    static partial void BuildMenus();
+    static partial void BuildDressing();
+    static partial void BuildEnemies();
+    static partial void BuildStory();
+    static partial void BuildBosses();
+
     static void BuildAll()
     {
         inputPrompt = Obj("InputPrompt").With<AnimationBrain>().With<InputPrompt>();
@@ -80,7 +87,8 @@ public static class Prefabs
             .With<PlayerSoundEffects>()
             .With<PlayerControls>()
             .With<PlatformerAnimations>()
-            .With<DeathEffect>();
+            .With<DeathEffect>()
+            .With<ScoreScreen>();
 
         // PlayerItemSpawner's slots, in the order its comments give.
         heads = new[]
@@ -121,5 +129,11 @@ public static class Prefabs
         gonnerLogo = Obj("logo").With<LogoContainer>();
         highscoreText = Ui("highscore text").With<Text>().With<ButtonWobble>().With<HighscoreText>();
         creditsText = Ui("credits text").With<Text>().With<ButtonWobble>().With<CreditsText>();
+
+        BuildEnemies();
+        BuildDressing();
+        BuildStory();
+        BuildBosses();
+        BuildMenus();
     }
 }

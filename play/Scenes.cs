@@ -9,16 +9,30 @@ using static Table;
 /// their components and the inspector fields the scripts read. Names match without case, since
 /// SplashScreen loads "menu" and every other script "Menu".
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
     /// <summary>The scene a run starts in when none is named.</summary>
     public const string First = "Splash";
 
-    static readonly Dictionary<string, Action> table = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase)
+    static readonly Dictionary<string, Action> table = new Dictionary<string, Action>(StringComparer.OrdinalIgnoreCase);
+
+    static Scenes()
     {
-        { "Splash", Splash },
-        { "Menu", MainMenu },
-    };
+        table["Splash"] = Splash;
+        table["Menu"] = MainMenu;
+        AddMenus();
+        AddWorlds();
+        AddStory();
+        AddBosses();
+    }
+
+    // Each part of the table adds its scenes.
+    static partial void AddMenus();
+    static partial void AddWorlds();
+    static partial void AddStory();
+    static partial void AddBosses();
+    /// <summary>The level's DressingSpawner, with its prefabs.</summary>
+    static partial void Dressing();
 
     public static bool Has(string name) { return table.ContainsKey(name); }
 
@@ -96,6 +110,27 @@ public static class Scenes
             .With<CurrentLevelCounter>()
             .With<StateSaver>(s => { s.pre_player = Prefabs.player; s.spawnPlayer = spawnPlayer; })
             .With<HUDCombo>();
+    }
+
+    /// <summary>The objects every level holds; the StateSaver comes last, as it spawns the player.</summary>
+    static void Level(LevelSettings.TileSet tiles = LevelSettings.TileSet.Hellven)
+    {
+        Camera();
+        Settings(tiles);
+        Items();
+        Particles();
+        Music();
+        Hud();
+        Obj("MenuCreator").With<MenuCreator>(m => { m.inGameMenuPrefab = Prefabs.inGameMenu; m.gonnerLogo = Prefabs.gonnerLogo; });
+        Dressing();
+        State(spawnPlayer: true);
+    }
+
+    static void Hud()
+    {
+        GameObject hud = Canvas();
+        Ui("score", hud).With<Text>().With<ScoreDisplayBehaviour>();
+        Ui("prompt", hud).With<Text>().With<InputPromptText>();
     }
 
     static GameObject Canvas()
