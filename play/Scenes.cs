@@ -184,7 +184,10 @@ public static partial class Scenes
 
         GameObject canvas = Canvas();
         GameObject main = Page(canvas, "MainMenu", true).With<MenuFunctions>().With<MainMenuStuff>();
-        GameObject options = Page(canvas, "Options", false).With<OptionsMenu>().With<GraphicsOptions>();
+        GameObject options = Page(canvas, "Options", false).With<OptionsMenu>();
+        // GraphicsOptions relocalizes its whole Menu, which would undo OptionsMenu's captions, so it
+        // has a page of its own under Options.
+        GameObject graphics = Page(canvas, "Graphics", false).With<GraphicsOptions>();
         GameObject showcase = Page(canvas, "ShowcaseSettings", false).With<CheatMenu>();
         Menu mainMenu = main.Get<Menu>();
         MenuFunctions functions = main.Get<MenuFunctions>();
@@ -204,11 +207,14 @@ public static partial class Scenes
         o.interfaceButton = Btn(options, "interface position");
         o.languagebutton = Btn(options, "language");
         o.resetSaveButton = Btn(options, "reset save");
-        // GraphicsOptions writes these captions itself, so they keep no key.
-        GraphicsOptions g = options.Get<GraphicsOptions>();
-        g.resolutionbtn = Btn(options, "[NO_KEY]");
-        g.fullscreenbtn = Btn(options, "[NO_KEY]");
+        Btn(options, "graphics", options.Get<Menu>(), "SwitchMenu", graphics.Get<Menu>());
         Btn(options, "back", options.Get<Menu>(), "SwitchMenu", mainMenu);
+
+        // GraphicsOptions writes these captions itself, so they keep no key.
+        GraphicsOptions g = graphics.Get<GraphicsOptions>();
+        g.resolutionbtn = Btn(graphics, "[NO_KEY]");
+        g.fullscreenbtn = Btn(graphics, "[NO_KEY]");
+        Btn(graphics, "back", graphics.Get<Menu>(), "SwitchMenu", options.Get<Menu>());
 
         CheatMenu c = showcase.Get<CheatMenu>();
         c.gamescombutton = Btn(showcase, "[NO_KEY]");

@@ -1,0 +1,63 @@
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The menus, driven by keys as a player drives them.</summary>
+public class MenuTests
+{
+    static string[] Texts() { return Object.FindObjectsOfType<Text>().Select(t => t.text).ToArray(); }
+
+    [Fact]
+    public void UpWrapsToQuitAndConfirmQuits()
+    {
+        World.Load("Menu");
+        World.Run(2f, "0.5 up", "1 return");
+        Assert.True(Engine.quitRequested);
+    }
+
+    [Fact]
+    public void AVolumeStepIsSavedAndComesBackOnTheNextStart()
+    {
+        World.Load("Menu");
+        float before = GameSettings.SETTINGS.master;
+        World.Run(3f, "0.5 down", "1 return", "2 left");
+        Assert.Equal(before - 0.1f, GameSettings.SETTINGS.master, 3);
+        Assert.Contains("master volume : " + Mathf.RoundToInt((before - 0.1f) * 100) + "%", Texts());
+        World.Load("Menu");
+        Assert.Equal(before - 0.1f, GameSettings.SETTINGS.master, 3);
+    }
+
+    [Fact]
+    public void TheShowcaseToggleIsSaved()
+    {
+        World.Load("Menu");
+        World.Run(3f, "0.5 down", "0.8 down", "1.2 return", "2 return");
+        Assert.True(GameSettings.SHOWCASING);
+        Assert.Contains("Start on random level", Texts());
+        World.Load("Menu");
+        Assert.True(GameSettings.SHOWCASING);
+        ES2.Delete("gamescom");
+    }
+
+    [Fact]
+    public void HighscoresWithoutSteamSayTheyCannotLoadAndTheSortSwitchCycles()
+    {
+        World.Load("Menu");
+        World.Run(4f, "0.5 down", "0.8 down", "1.1 down", "1.5 return");
+        Assert.Equal("Highscores", World.Scene);
+        World.Run(2f, "1 return");
+        Assert.Contains("displaying : friendlist", Texts());
+        Assert.Contains("something wrong", Texts());
+    }
+
+    [Fact]
+    public void CancelLeavesTheCreditsForTheMenu()
+    {
+        World.Load("Credits");
+        World.Run(0.5f);
+        Assert.Contains("thank you for playing", Texts());
+        World.Run(3f, "0.5 escape");
+        Assert.Equal("Menu", World.Scene);
+    }
+}
