@@ -64,15 +64,30 @@ namespace UnityEngine
             if (deferDepth == 0) FlushAwake();
         }
 
+        // Components by their exact type, so a search by type reads only the lists that match.
+        static readonly Dictionary<Type, List<Component>> byType = new Dictionary<Type, List<Component>>();
+        static readonly Dictionary<Type, List<Component>[]> matching = new Dictionary<Type, List<Component>[]>();
+
+        internal static void Register(Component c)
+        {
+            if (!byType.TryGetValue(c.GetType(), out List<Component> list))
+            {
+                byType[c.GetType()] = list = new List<Component>();
+                matching.Clear();
+            }
+            list.Add(c);
+        }
+
         internal static IEnumerable<Object> LiveObjects(Type type)
         {
-            foreach (GameObject go in gameObjects.ToArray())
-            {
-                if (go.destroyed || !go.live) continue;
-                if (type.IsInstanceOfType(go)) yield return go;
-                foreach (Component c in go.components)
-                    if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
-            }
+            if (type == typeof(GameObject) || type == typeof(Object))
+                foreach (GameObject go in gameObjects.ToArray())
+                    if (!go.destroyed && go.live) yield return go;
+            if (!matching.TryGetValue(type, out List<Component>[] lists))
+                matching[type] = lists = byType.Where(p => type.IsAssignableFrom(p.Key)).Select(p => p.Value).ToArray();
+            foreach (List<Component> list in lists)
+                foreach (Component c in list.ToArray())
+                    if (!c.destroyed && c.gameObject.live) yield return c;
         }
 
         // ---- messages ----
@@ -166,6 +181,7 @@ namespace UnityEngine
         {
             InitSerialized(c);
             if (c.gameObject.isAsset) return;
+            Register(c);
             if (deferDepth > 0) pendingAwake.Add(c);
             else if (c.gameObject.activeInHierarchy) Wake(c);
         }
@@ -244,6 +260,7 @@ namespace UnityEngine
                 Call(c, "OnDestroy");
             }
             c.destroyed = true;
+            if (byType.TryGetValue(c.GetType(), out List<Component> list)) list.Remove(c);
             awoken.Remove(c);
             started.Remove(c);
             Physics2D.Forget(c);
@@ -387,6 +404,7 @@ namespace UnityEngine
                 var nc = (Component)Activator.CreateInstance(c.GetType());
                 nc.gameObject = go;
                 go.components.Add(nc);
+                Register(nc);
                 map[c] = nc;
             }
             foreach (Transform child in src.transform.children)

@@ -42,10 +42,17 @@ namespace UnityEngine
         public float orthographicSize = 5f;
         public Color backgroundColor = Color.black;
 
+        static Camera mainCamera;
+
         /// <summary>The first live camera tagged MainCamera.</summary>
         public static Camera main
         {
-            get { return (Camera)Engine.LiveObjects(typeof(Camera)).FirstOrDefault(c => ((Camera)c).CompareTag("MainCamera")); }
+            get
+            {
+                if (mainCamera == null || !mainCamera.gameObject.live || !mainCamera.CompareTag("MainCamera"))
+                    mainCamera = (Camera)Engine.LiveObjects(typeof(Camera)).FirstOrDefault(c => ((Camera)c).CompareTag("MainCamera"));
+                return mainCamera;
+            }
         }
 
         public Vector3 WorldToScreenPoint(Vector3 p)
