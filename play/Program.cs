@@ -66,6 +66,7 @@ public static class Program
     {
         UnityEngine.Random.InitState(seed);
         if (Prefabs.player == null) Prefabs.Build();
+        Scenes.CollisionMatrix();
         SceneManager.builder = Scenes.Build;
         SceneManager.loaded = name => Debug.Log("scene " + name + " loaded");
     }

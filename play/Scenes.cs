@@ -36,6 +36,15 @@ public static partial class Scenes
 
     public static bool Has(string name) { return table.ContainsKey(name); }
 
+    /// <summary>The project's layer collision matrix. Layer 18 has no name: the scripts put their
+    /// water probes (and popped hatches) on it, and it meets only the level's surfaces and water.</summary>
+    public static void CollisionMatrix()
+    {
+        int[] meets = { LayerMask.NameToLayer("Ground"), LayerMask.NameToLayer("Wall"), LayerMask.NameToLayer("Roof"), LayerMask.NameToLayer("Water") };
+        for (int layer = 0; layer < 32; layer++)
+            Physics2D.IgnoreLayerCollision(18, layer, System.Array.IndexOf(meets, layer) < 0);
+    }
+
     /// <summary>Builds the named scene's root objects; SceneManager calls it on each load.</summary>
     public static void Build(string name)
     {

@@ -219,7 +219,7 @@ public class PhysicsObject : MonoBehaviour {
 		}
 	}
 
-	public void SetWeight(float w = 3f){ weight=w; body.gravityScale=w; }
+	public void SetWeight(float w = 0f){ weight=w; body.gravityScale=w; }
 	public void SetBounciness(float b){ bounciness=b; circ.sharedMaterial.bounciness=b; }
 	public void SetFriction(float f){ friction=f; circ.sharedMaterial.friction=f;}
 

@@ -236,6 +236,19 @@ namespace UnityEngine
     {
         public static Vector2 gravity = new Vector2(0f, -9.81f);
 
+        // The layer collision matrix of the project's settings: pairs of layers that never meet.
+        static readonly bool[,] ignoredLayers = new bool[32, 32];
+
+        public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+        {
+            ignoredLayers[layer1, layer2] = ignoredLayers[layer2, layer1] = ignore;
+        }
+
+        static bool LayersMeet(Collider2D a, Collider2D b)
+        {
+            return !ignoredLayers[a.gameObject.layer, b.gameObject.layer];
+        }
+
         const int DefaultRaycastLayers = ~(1 << 2);
         const float Offset = 0.01f;          // colliders this close count as touching
         const float Slop = 0.005f;           // penetration left in place, so resting contacts stay
@@ -1109,7 +1122,7 @@ namespace UnityEngine
                        Math.Max(s.c.x, end.x) + s.r, Math.Max(s.c.y, end.y) + s.r, list);
                 foreach (Collider2D o in list)
                 {
-                    if (o.isTrigger || !Active(o) || o.body == b || Dynamic(o.body)) continue;
+                    if (o.isTrigger || !Active(o) || o.body == b || Dynamic(o.body) || !LayersMeet(c, o)) continue;
                     if (o.body != null && joined.Contains(PairKey(b, o.body))) continue;
                     if (CircleCastShape(o.shape, s.c, s.r, d, best, true, out float t, out _, out _) && t < best)
                     {
@@ -1188,7 +1201,7 @@ namespace UnityEngine
                     Gather(sa.minX - Offset, sa.minY - Offset, sa.maxX + Offset, sa.maxY + Offset, candidates);
                     foreach (Collider2D b in candidates)
                     {
-                        if (ReferenceEquals(b, a) || !Active(b) || !Active(a)) continue;
+                        if (ReferenceEquals(b, a) || !Active(b) || !Active(a) || !LayersMeet(a, b)) continue;
                         Rigidbody2D bb = b.inMoving ? b.body : null;
                         if (ReferenceEquals(bb, a.body)) continue;
                         if (bb != null && b.GetInstanceID() < a.GetInstanceID()) continue;   // seen from b's side
