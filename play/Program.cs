@@ -103,6 +103,9 @@ public static class Program
         var lines = new List<string>();
         var roots = UnityEngine.Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null).Select(g => g.name);
         lines.Add("root objects: " + string.Join(", ", roots.Distinct()));
+        if (StateSaver.inst != null)
+            lines.Add("level index " + StateSaver.LEVELINDEX + ", difficulty " + CurrentLevelCounter.DIFFICULTY + ", kills " + StateSaver.inst.killcount
+                + ", runes " + StateSaver.RUNECOUNT + ", score " + StateSaver.SCORE_INT);
         Player player = GameControls.player;
         if (player == null) lines.Add("no player");
         else
