@@ -60,4 +60,26 @@ public class MenuTests
         World.Run(3f, "0.5 escape");
         Assert.Equal("Menu", World.Scene);
     }
+
+    [Fact]
+    public void CancelPausesALevelAndResumeUnpausesIt()
+    {
+        World.Load("Cave");
+        World.Run(3f, "1.5 space", "2.5 escape");
+        Assert.True(GameControls.PAUSED);
+        Assert.Equal(0f, Time.timeScale);
+        World.Run(1f, "0.2 return");
+        Assert.False(GameControls.PAUSED);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ExitToMenuFromThePauseMenuLoadsTheMenu()
+    {
+        World.Load("Cave");
+        World.Run(3f, "1.5 space", "2.5 escape");
+        World.Run(2f, "0.2 down", "0.5 down", "0.8 return");
+        Assert.Equal("Menu", World.Scene);
+        Assert.True(GameControls.player == null);
+    }
 }
