@@ -20,6 +20,7 @@ namespace UnityEngine
         static readonly List<Component> pendingAwake = new List<Component>();
         static readonly HashSet<Component> awoken = new HashSet<Component>();
         static readonly HashSet<Component> started = new HashSet<Component>();
+        static readonly List<Component> pendingStart = new List<Component>();
         static int deferDepth;
         static float fixedAccumulator;
 
@@ -142,14 +143,19 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>Starts what has woken, in the order it woke (so the player a StateSaver makes in
+        /// its Awake starts before the level scripts woken after it), and what those Starts make.</summary>
         static void RunStarts()
         {
-            foreach (GameObject go in gameObjects.ToArray())
+            for (int i = 0; i < pendingStart.Count; i++)
             {
-                if (go.destroyed || !go.live) continue;
-                foreach (Component c in go.components.ToArray())
-                    if (c is Behaviour b && b.enabled && !c.destroyed && go.live && awoken.Contains(c) && started.Add(c))
-                        Call(c, "Start");
+                Component c = pendingStart[i];
+                if (c.destroyed) pendingStart.RemoveAt(i--);
+                else if (c is Behaviour b && b.enabled && c.gameObject.live && started.Add(c))
+                {
+                    pendingStart.RemoveAt(i--);
+                    Call(c, "Start");
+                }
             }
         }
 
@@ -189,7 +195,11 @@ namespace UnityEngine
         static void Wake(Component c)
         {
             if (c.destroyed || !c.gameObject.live) return;
-            if (awoken.Add(c)) Call(c, "Awake");
+            if (awoken.Add(c))
+            {
+                if (c is Behaviour) pendingStart.Add(c);
+                Call(c, "Awake");
+            }
             if (c is Behaviour b && b.enabled && !c.destroyed && c.gameObject.live) Call(c, "OnEnable");
         }
 

@@ -64,7 +64,14 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
         public static Object FindObjectOfType(Type type) { return Engine.LiveObjects(type).FirstOrDefault(); }
         public static T[] FindObjectsOfType<T>() where T : Object { return Engine.LiveObjects(typeof(T)).Cast<T>().ToArray(); }
-        public static Object[] FindObjectsOfType(Type type) { return Engine.LiveObjects(type).ToArray(); }
+        /// <summary>As in Unity, the array's element type is the type asked for, so a script may cast it.</summary>
+        public static Object[] FindObjectsOfType(Type type)
+        {
+            Object[] found = Engine.LiveObjects(type).ToArray();
+            Array typed = Array.CreateInstance(type, found.Length);
+            Array.Copy(found, typed, found.Length);
+            return (Object[])typed;
+        }
     }
 
     public partial class GameObject : Object
