@@ -89,4 +89,30 @@ public class ChainTests
         World.Run(1.5f);
         Assert.Equal("DeadLand", World.Scene);
     }
+
+    [Fact]
+    public void NewGameFromTheMenuLoadsTheFirstLevelWithThePlayer()
+    {
+        World.Load("Menu");
+        string first = PlayerItemSpawner.inst.skullhead ? "DeadLand" : "IntroSally";
+        World.Run(3f, "1 return");
+        Assert.Equal(first, World.Scene);
+        Assert.True(GameControls.player != null);
+    }
+
+    [Fact]
+    public void CaveSallyLeadsOnToTheRobotWorld()
+    {
+        World.Load("Cave");
+        World.Run(0.5f);
+        CurrentLevelCounter.StartNewGame("CHILL YO");
+        CurrentLevelCounter.SkipToLevel("CaveSally");
+        World.Run(3f);
+        Assert.Equal("CaveSally", World.Scene);
+        Assert.NotNull(Object.FindObjectOfType<FriendLand>());
+        World.Run(2f, "0.5 space");
+        GameControls.player.transform.position = Object.FindObjectOfType<WorldSnakeDoorway>().transform.position;
+        World.Run(6f);
+        Assert.Equal("RobotLandsIntro", World.Scene);
+    }
 }
