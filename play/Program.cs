@@ -106,6 +106,7 @@ public static class Program
         if (StateSaver.inst != null)
             lines.Add("level index " + StateSaver.LEVELINDEX + ", difficulty " + CurrentLevelCounter.DIFFICULTY + ", kills " + StateSaver.inst.killcount
                 + ", runes " + StateSaver.RUNECOUNT + ", score " + StateSaver.SCORE_INT);
+        State(lines);
         Player player = GameControls.player;
         if (player == null) lines.Add("no player");
         else
@@ -116,5 +117,36 @@ public static class Program
                 + (player.gun != null ? player.gun.name : "none") + ", backpack " + (player.backpack != null ? player.backpack.name : "none"));
         }
         return string.Join(Environment.NewLine, lines);
+    }
+
+    static string F(float v) { return v.ToString("0.00", CultureInfo.InvariantCulture); }
+
+    /// <summary>What is only state: the stems' volumes and the listener's filters, the effect each
+    /// sound source last played, the particles playing, the camera, the logos and the level's surfaces.</summary>
+    static void State(List<string> lines)
+    {
+        StemHandler music = UnityEngine.Object.FindObjectOfType<StemHandler>();
+        if (music != null)
+        {
+            var lowpass = UnityEngine.Object.FindObjectOfType<AudioLowPassFilter>();
+            var distortion = UnityEngine.Object.FindObjectOfType<AudioDistortionFilter>();
+            lines.Add("music: " + string.Join(", ", music.GetComponents<AudioSource>().Select(s => s.clip.name + " " + F(s.volume) + (s.isPlaying ? "" : " stopped")))
+                + "; low-pass " + (lowpass != null && lowpass.enabled ? lowpass.cutoffFrequency.ToString(CultureInfo.InvariantCulture) : "off")
+                + ", distortion " + (distortion != null && distortion.enabled ? F(distortion.distortionLevel) : "off"));
+        }
+        var effects = UnityEngine.Object.FindObjectsOfType<SFX>().Where(s => s.SOURCE != null && s.SOURCE.clip != null)
+            .GroupBy(s => s.SOURCE.clip.name).Select(g => g.Key + " " + F(g.Last().SOURCE.volume) + " pan " + F(g.Last().SOURCE.panStereo)).ToList();
+        if (effects.Count > 0) lines.Add("effects last played: " + string.Join(", ", effects));
+        var particles = UnityEngine.Object.FindObjectsOfType<DPrtclsObjct>().Where(p => p.ALIVE)
+            .GroupBy(p => p.ANIM.BRAIN.CURANIM.name).Select(g => g.Key + " x" + g.Count()).ToList();
+        if (particles.Count > 0) lines.Add("particles playing: " + string.Join(", ", particles));
+        UnityEngine.Camera cam = UnityEngine.Camera.main;
+        if (cam != null) lines.Add("camera: background " + cam.backgroundColor + ", size " + F(cam.orthographicSize));
+        var logos = UnityEngine.Object.FindObjectsOfType<LogoContainer>();
+        if (logos.Length > 0)
+            lines.Add("logos: " + string.Join(", ", logos.Select(l => l.name + " at (" + F(l.x) + ", " + F(l.y) + ") scale " + F(l.transform.localScale.x))));
+        var surfaces = UnityEngine.Object.FindObjectsOfType<SurfaceBrain>();
+        if (surfaces.Length > 0)
+            lines.Add("surfaces: " + surfaces.Count(s => s.ISGROUND) + " ground, " + surfaces.Count(s => s.ISWALL) + " wall");
     }
 }

@@ -55,7 +55,8 @@ public static partial class Scenes
     // ---- the objects every scene holds ----
 
     /// <summary>The camera; CameraBrain reads the SceneTransition that a StateSaver makes, so a
-    /// scene without one has no CameraBrain.</summary>
+    /// scene without one has no CameraBrain. No script finds ScreenShotCapture: it only reads its
+    /// key, so it rides on the camera that every scene has.</summary>
     static void Camera(bool paused = false, bool canpause = true, bool brain = true)
     {
         GameObject cam = Obj("Main Camera").Tagged("MainCamera").At(0f, 0f)
@@ -64,7 +65,8 @@ public static partial class Scenes
         if (brain) cam.With<CameraBrain>();
         cam.With<CAM>()
             .With<GameControls>(g => { g.inputPromptPrefab = Prefabs.inputPrompt; g.gameispaused = paused; g.canpause = canpause; })
-            .With<CheatBrain>();
+            .With<CheatBrain>()
+            .With<ScreenShotCapture>();
     }
 
     static void Settings(LevelSettings.TileSet tiles = LevelSettings.TileSet.Hellven)

@@ -50,12 +50,13 @@ public static partial class Scenes
         return level.With<WalkerGenerator>().With<LevelChunks>().With<RoomDecorator>();
     }
 
-    /// <summary>FriendLand draws its hills with the LevelBuilder. The builder's mouse drawing is an
-    /// editing tool, so it takes no input here (its cursor is then never read).</summary>
+    /// <summary>FriendLand draws its hills with the LevelBuilder. The builder also takes input, as
+    /// its default has it: a mouse drag or f presses add ground; its cursor marks where a drag began.</summary>
     static GameObject StoryLevelBuilder()
     {
         Level();
-        return level.With<LevelBuilder>(b => b.allowInput = false);
+        GameObject cursor = Obj("cursor", level);
+        return level.With<LevelBuilder>(b => b.cursor = cursor);
     }
 
     // ---- Sally ----
