@@ -34,12 +34,28 @@ public static class Program
         List<Press> presses = keysFile == null ? new List<Press>() : ReadKeys(File.ReadAllLines(keysFile));
 
         Debug.sink = line => Console.WriteLine(Stamp() + line);
-        Text.changed = (text, value) => Console.WriteLine(Stamp() + "text: " + value);
+        Text.changed = (text, value) => changedTexts.Add(text);
         Start(seed);
         Run(scene, presses, seconds);
         Console.WriteLine(Stamp() + "end in scene " + SceneManager.GetActiveScene().name);
         Console.WriteLine(Summary());
         return 0;
+    }
+
+    // The texts changed in a frame, printed once at its end where their text differs from the last
+    // printed, so a label a script rewrites and restores within a frame shows once.
+    static readonly HashSet<Text> changedTexts = new HashSet<Text>();
+    static readonly Dictionary<Text, string> printedTexts = new Dictionary<Text, string>();
+
+    static void PrintTexts()
+    {
+        foreach (Text t in changedTexts)
+        {
+            if (t == null || printedTexts.TryGetValue(t, out string old) && old == t.text) continue;
+            printedTexts[t] = t.text;
+            Console.WriteLine(Stamp() + "text: " + t.text);
+        }
+        changedTexts.Clear();
     }
 
     static string Stamp() { return "[" + Time.unscaledTime.ToString("0.00", CultureInfo.InvariantCulture) + "] "; }
@@ -93,6 +109,7 @@ public static class Program
                 held.Remove(p);
             }
             Engine.Frame();
+            PrintTexts();
         }
         if (Engine.quitRequested) Debug.Log("the game quit");
     }

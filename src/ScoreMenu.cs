@@ -157,7 +157,7 @@ public class ScoreMenu : MonoBehaviour
                         {
                             scorebtn.textKey = "score";
                         }
-                        scorebtn.SetTextLocalized(" : " + StateSaver.SCORESTRING);
+                        scorebtn.SetTextLocalized(" : " + StateSaver.SCORESTRING, true);
                     }
 
                     if (newhighscore == true)
@@ -182,7 +182,7 @@ public class ScoreMenu : MonoBehaviour
                     menu.selectedIndex = 4;
 
                     scorebtn.textKey = "final score";
-                    scorebtn.SetTextLocalized(" : " + StateSaver.SCORESTRING);
+                    scorebtn.SetTextLocalized(" : " + StateSaver.SCORESTRING, true);
 
                     exitbtn.textKey = "credits";
                     exitbtn.SetTextLocalized();
