@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public static class Engine
     {
-        internal class Timer { public float at; public bool unscaled; public Action run; }
+        internal class Timer { public float at; public Action run; }
 
         internal static readonly List<GameObject> gameObjects = new List<GameObject>();
         internal static readonly List<Object> destroyQueue = new List<Object>();
@@ -305,7 +305,7 @@ namespace UnityEngine
         {
             foreach (Timer t in timers.ToArray())
             {
-                if ((t.unscaled ? Time.unscaledTime : Time.time) < t.at) continue;
+                if (Time.time < t.at) continue;
                 timers.Remove(t);
                 try { t.run(); }
                 catch (Exception ex) { Debug.LogException(ex is TargetInvocationException ? ex.InnerException : ex); }

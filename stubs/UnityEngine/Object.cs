@@ -77,7 +77,7 @@ namespace UnityEngine
     public partial class GameObject : Object
     {
         [NonSerialized] internal readonly List<Component> components = new List<Component>();
-        [NonSerialized] internal bool isAsset, keepOnLoad, awoken;
+        [NonSerialized] internal bool isAsset, keepOnLoad;
         internal bool activeSelfFlag = true;
         public string tag = "Untagged";
         public int layer;
