@@ -82,4 +82,14 @@ public class MenuTests
         Assert.Equal("Menu", World.Scene);
         Assert.True(GameControls.player == null);
     }
+
+    [Fact]
+    public void TheLanguageButtonCyclesTheLanguages()
+    {
+        World.Load("Menu");
+        Language.SwitchLanguage(LanguageCode.NL);
+        World.Run(5f, "0.5 down", "1 return", "2 down", "2.3 down", "2.6 down", "2.9 down", "3.2 down", "3.6 return", "4.2 return");
+        Assert.Equal(LanguageCode.ES, Language.CurrentLanguage());
+        Language.SwitchLanguage(LanguageCode.EN);
+    }
 }
