@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// <summary>
 /// The start: plays Unity's part. It builds the first scene, runs frames at 60 a second of game
 /// time, presses the keys of a keys file and prints what happens.
-/// Usage: play [scene] [--keys FILE] [--seconds N] [--seed N]
+/// Usage: play [scene] [--keys FILE] [--seconds N] [--seed N] [--trace]
 /// </summary>
 public static class Program
 {
@@ -22,13 +22,15 @@ public static class Program
         string scene = Scenes.First, keysFile = null;
         float seconds = 30f;
         int seed = 1;
+        bool trace = false;
         for (int i = 0; i < args.Length; i++)
         {
             if (args[i] == "--keys") keysFile = args[++i];
             else if (args[i] == "--seconds") seconds = float.Parse(args[++i], CultureInfo.InvariantCulture);
             else if (args[i] == "--seed") seed = int.Parse(args[++i], CultureInfo.InvariantCulture);
+            else if (args[i] == "--trace") trace = true;
             else if (!args[i].StartsWith("--")) scene = args[i];
-            else { Console.Error.WriteLine("usage: play [scene] [--keys FILE] [--seconds N] [--seed N]"); return 2; }
+            else { Console.Error.WriteLine("usage: play [scene] [--keys FILE] [--seconds N] [--seed N] [--trace]"); return 2; }
         }
         if (!Scenes.Has(scene)) { Console.Error.WriteLine("no scene named " + scene); return 2; }
         List<Press> presses = keysFile == null ? new List<Press>() : ReadKeys(File.ReadAllLines(keysFile));
@@ -36,6 +38,7 @@ public static class Program
         Debug.sink = line => Console.WriteLine(Stamp() + line);
         Text.changed = (text, value) => changedTexts.Add(text);
         Start(seed);
+        if (trace) Traced();
         Run(scene, presses, seconds);
         Console.WriteLine(Stamp() + "end in scene " + SceneManager.GetActiveScene().name);
         Console.WriteLine(Summary());
@@ -87,6 +90,9 @@ public static class Program
         SceneManager.loaded = name => Debug.Log("scene " + name + " loaded");
     }
 
+    /// <summary>Called after each frame (the trace).</summary>
+    public static Action afterFrame;
+
     /// <summary>Loads the scene (if one is named), then runs frames until the time is up or the
     /// game quits.</summary>
     public static void Run(string scene, List<Press> presses, float seconds)
@@ -110,8 +116,82 @@ public static class Program
             }
             Engine.Frame();
             PrintTexts();
+            afterFrame?.Invoke();
         }
         if (Engine.quitRequested) Debug.Log("the game quit");
+    }
+
+    /// <summary>Every quarter second of game time, a line with the player's state and what the HUD
+    /// shows, when it changed.</summary>
+    static void Traced()
+    {
+        string last = null;
+        float next = 0f;
+        Player watched = null;
+        afterFrame = () =>
+        {
+            Player p = GameControls.player;
+            if (p != null && p != watched && p.plat != null)
+            {
+                // The brain's own events, as they happen.
+                watched = p;
+                PlatformerBrain b = p.plat;
+                b.OnJumped += () => Console.WriteLine(Stamp() + (b.grounded ? "jump" : "coyote jump: " + b.airtime.ToString("0.00", CultureInfo.InvariantCulture) + " s after leaving the ground"));
+                b.OnDoubleJumped += () => Console.WriteLine(Stamp() + "double jump");
+                b.OnWallJumped += () => Console.WriteLine(Stamp() + "wall jump");
+                b.OnHitWall += () => Console.WriteLine(Stamp() + "on the wall");
+                b.OnLanded += () => Console.WriteLine(Stamp() + "landed");
+            }
+            if (Time.unscaledTime < next) return;
+            next = Time.unscaledTime + 0.25f;
+            string line = State();
+            if (line != null && line != last) Console.WriteLine(Stamp() + line);
+            last = line;
+        };
+    }
+
+    /// <summary>The player's state, the run's counts, the HUD's lit pieces and the camera.</summary>
+    public static string State()
+    {
+        Player p = GameControls.player;
+        if (p == null || p.plat == null || p.plat.body == null || p.life == null) return null;
+        var inv = CultureInfo.InvariantCulture;
+        string F(float v) { return v.ToString("0.0", inv); }
+        string how = p.life.DEAD ? "dead" : p.WRECKED ? "wrecked" : p.plat.GROUNDED ? "ground" : p.plat.ONWALL ? "wall" : "air";
+        if (p.ISDUCKING) how += " ducking";
+        if (p.ISTALL) how += " stretching";
+        var l = new List<string>();
+        l.Add("player (" + F(p.POSITION.x) + ", " + F(p.POSITION.y) + ") v (" + F(p.plat.VELOCITY.x) + ", " + F(p.plat.VELOCITY.y) + ") " + how + ", hp " + p.life.HEALTH);
+        if (p.HASHEAD) l.Add(Bare(p.head.name) + " " + p.head.life.HEALTH + "/" + p.head.life.MAXHEALTH);
+        if (p.HASGUN) l.Add(Bare(p.gun.name) + " " + p.gun.AMMO + "/" + p.gun.MAXAMMO);
+        if (p.HASBACKPACK) l.Add(Bare(p.backpack.name) + (p.backpack.ACTIVATED ? " on" : p.backpack.CANUSE ? " ready" : " charging"));
+        EnemyBrain[] enemies = UnityEngine.Object.FindObjectsOfType<EnemyBrain>().Where(e => e.realEnemy && !e.life.DEAD).ToArray();
+        EnemyBrain near = enemies.OrderBy(e => (e.POSITION - p.POSITION).sqrMagnitude).FirstOrDefault();
+        if (near != null) l.Add(enemies.Length + " enemies, nearest " + Bare(near.name) + " at (" + F(near.POSITION.x) + ", " + F(near.POSITION.y) + ") hp " + near.life.HEALTH);
+        if (StateSaver.inst != null)
+            l.Add("kills " + StateSaver.inst.killcount + ", combo " + StateSaver.COMBO.CURRENT + ", runes " + StateSaver.RUNECOUNT + ", score " + StateSaver.SCORE_INT);
+        var hud = new List<string>();
+        if (p.HASHEAD) hud.Add("hearts " + Lit(UnityEngine.Object.FindObjectsOfType<HUDHeart>().Where(h => h.head == p.head)));
+        if (p.HASGUN) hud.Add("bullets " + Lit(UnityEngine.Object.FindObjectsOfType<HUDAmmoBullet>().Where(b => b.gun == p.gun)));
+        if (p.HASBACKPACK)
+        {
+            HUDBackpackAmmo icon = UnityEngine.Object.FindObjectsOfType<HUDBackpackAmmo>().FirstOrDefault(b => b.pack == p.backpack);
+            if (icon != null) hud.Add("pack icon " + icon.GetComponentInChildren<SCON>().Scale.x.ToString("0.0", inv));
+        }
+        hud.Add("skulls " + Lit(UnityEngine.Object.FindObjectsOfType<HUDStreakSkull>()));
+        l.Add("hud: " + string.Join(" ", hud));
+        if (Camera.main != null) l.Add("camera (" + F(Camera.main.transform.position.x) + ", " + F(Camera.main.transform.position.y) + ")");
+        return string.Join("; ", l);
+    }
+
+    static string Bare(string name) { return name.Replace("(Clone)", ""); }
+
+    /// <summary>"lit/all" of HUD pieces, by their own filled flag.</summary>
+    static string Lit<T>(IEnumerable<T> pieces)
+    {
+        var field = typeof(T).GetField("filled", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        var list = pieces.ToList();
+        return list.Count(x => (bool)field.GetValue(x)) + "/" + list.Count;
     }
 
     /// <summary>The end state: root objects, and the player's place, health and gear.</summary>

@@ -92,7 +92,6 @@ public class DeathTests
         Assert.Contains("score : 250", Texts());
         Assert.Contains("new highscore", Texts());
         Assert.Equal(250, ES2.Load<LeaderboardEntry>(StateSaver.HIGHSCOREFILE).score);
-        ES2.Delete(StateSaver.HIGHSCOREFILE);
     }
 
     [Fact]
@@ -104,7 +103,6 @@ public class DeathTests
         Assert.Equal(7, ES2.Load<LeaderboardEntry>(StateSaver.HIGHSCOREFILE).kills);
         Assert.True(StateSaver.CompareAndSaveLocalHighscore(new LeaderboardEntry { score = 300 }));
         Assert.Equal(0, ES2.Load<LeaderboardEntry>(StateSaver.HIGHSCOREFILE).kills);
-        ES2.Delete(StateSaver.HIGHSCOREFILE);
     }
 
     [Fact]
@@ -142,23 +140,20 @@ public class DeathTests
     [Fact]
     public void InDeadLandReloadStartsTheChoiceTheStickSelectsAndDeathBringsTheHead()
     {
+        World.Load("Menu");
         ES2.Save(true, "teddyhead");
-        try
-        {
-            World.Load("DeadLand");
-            DeathHeadPicking picker = Object.FindObjectOfType<DeathHeadPicking>();
-            World.Run(5f, "4 right 0.3");
-            Assert.Equal(2, picker.heads.Count);
-            World.Run(0.5f, "0.1 c");
-            Assert.False(p.controllable);
-            PlayerHead first = picker.heads[picker.cur].head;
-            World.Run(2f, "0.1 right 1.2");
-            PlayerHead chosen = picker.heads[picker.cur].head;
-            Assert.NotEqual(first, chosen);
-            World.Run(8f, "0.1 space");
-            Assert.Equal(chosen, p.head);
-        }
-        finally { ES2.Delete("teddyhead"); }
+        World.Load("DeadLand", keepSave: true);
+        DeathHeadPicking picker = Object.FindObjectOfType<DeathHeadPicking>();
+        World.Run(5f, "4 right 0.3");
+        Assert.Equal(2, picker.heads.Count);
+        World.Run(0.5f, "0.1 c");
+        Assert.False(p.controllable);
+        PlayerHead first = picker.heads[picker.cur].head;
+        World.Run(2f, "0.1 right 1.2");
+        PlayerHead chosen = picker.heads[picker.cur].head;
+        Assert.NotEqual(first, chosen);
+        World.Run(8f, "0.1 space");
+        Assert.Equal(chosen, p.head);
     }
 
     [Fact]
@@ -175,23 +170,19 @@ public class DeathTests
     [Fact]
     public void TheAnkhRevivesOnceAndIsUsedUp()
     {
-        try
-        {
-            Cave();
-            Give(PlayerItemSpawner.GetLockedBackpack(5));
-            Assert.True(Player.ANKHED);
-            p.Hurt(Vector2.right);
-            Assert.True(p.life.DEAD);
-            World.Run(2.5f);
-            Assert.False(p.life.DEAD);
-            Assert.False(ScoreMenu.ScoreShowing);
-            Assert.DoesNotContain(Object.FindObjectsOfType<Backpack>(), b => b.mType == Backpack.Type.ankh);
-            World.Run(1f);
-            p.Hurt(Vector2.right);
-            World.Run(3f);
-            Assert.True(p.life.DEAD);
-            Assert.True(ScoreMenu.ScoreShowing);
-        }
-        finally { ES2.Delete("ankh"); }
+        Cave();
+        Give(PlayerItemSpawner.GetLockedBackpack(5));
+        Assert.True(Player.ANKHED);
+        p.Hurt(Vector2.right);
+        Assert.True(p.life.DEAD);
+        World.Run(2.5f);
+        Assert.False(p.life.DEAD);
+        Assert.False(ScoreMenu.ScoreShowing);
+        Assert.DoesNotContain(Object.FindObjectsOfType<Backpack>(), b => b.mType == Backpack.Type.ankh);
+        World.Run(1f);
+        p.Hurt(Vector2.right);
+        World.Run(3f);
+        Assert.True(p.life.DEAD);
+        Assert.True(ScoreMenu.ScoreShowing);
     }
 }

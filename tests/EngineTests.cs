@@ -24,7 +24,7 @@ public class EngineTests
         first.music = 0.4f;
         first.screenshake = false;
         first.SaveSettings();
-        World.Load("Menu");
+        World.Load("Menu", keepSave: true);
         Assert.NotSame(first, GameSettings.SETTINGS);
         Assert.Equal(0.4f, GameSettings.SETTINGS.music);
         Assert.False(GameSettings.SETTINGS.screenshake);

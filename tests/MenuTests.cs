@@ -24,7 +24,7 @@ public class MenuTests
         World.Run(3f, "0.5 down", "1 return", "2 left");
         Assert.Equal(before - 0.1f, GameSettings.SETTINGS.master, 3);
         Assert.Contains("master volume : " + Mathf.RoundToInt((before - 0.1f) * 100) + "%", Texts());
-        World.Load("Menu");
+        World.Load("Menu", keepSave: true);
         Assert.Equal(before - 0.1f, GameSettings.SETTINGS.master, 3);
     }
 
@@ -35,9 +35,8 @@ public class MenuTests
         World.Run(3f, "0.5 down", "0.8 down", "1.2 return", "2 return");
         Assert.True(GameSettings.SHOWCASING);
         Assert.Contains("Start on random level", Texts());
-        World.Load("Menu");
+        World.Load("Menu", keepSave: true);
         Assert.True(GameSettings.SHOWCASING);
-        ES2.Delete("gamescom");
     }
 
     [Fact]

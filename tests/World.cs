@@ -1,15 +1,24 @@
-using System.Collections.Generic;
+using System;
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
 
 /// <summary>Starts scenes through play/'s tables and runs frames, from an empty world each time.</summary>
 static class World
 {
-    public static void Load(string scene)
+    /// <summary>Loads the scene into an empty world; with a fresh save folder unless the test
+    /// checks what a save keeps.</summary>
+    public static void Load(string scene, bool keepSave = false)
     {
         foreach (GameObject go in Object.FindObjectsOfType<GameObject>().Where(g => g.transform.parent == null))
             Object.DestroyImmediate(go);
+        if (!keepSave)
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "platformer-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("GAME_SAVE_DIR", dir);
+        }
         Input.ReleaseAll();
         Time.timeScale = 1f;
         Engine.quitRequested = false;
