@@ -187,10 +187,11 @@ public class DeathFeather : MonoBehaviour {
     }
 
     /// <summary>
-    /// Delay is 0.7 s per launch slot: slots 0, 1, 2 start at 0, 0.7 and 1.4 s.
+    /// Delay is 0.7 s per launch slot: slots 0, 1, 2 start at 0, 0.7 and 1.4 s. Slot 0 starts at
+    /// once: Reset(0) keeps the length, so a zero delay would never run out.
     /// </summary>
     public void DelayedStart(float start) {
-        startCD.Reset(start * 0.7f);
+        if (start > 0) startCD.Reset(start * 0.7f); else Activate();
     }
     
     public void Activate()
