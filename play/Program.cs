@@ -203,7 +203,7 @@ public static class Program
         if (StateSaver.inst != null)
             lines.Add("level index " + StateSaver.LEVELINDEX + ", difficulty " + CurrentLevelCounter.DIFFICULTY + ", kills " + StateSaver.inst.killcount
                 + ", runes " + StateSaver.RUNECOUNT + ", score " + StateSaver.SCORE_INT);
-        State(lines);
+        OnlyState(lines);
         Player player = GameControls.player;
         if (player == null) lines.Add("no player");
         else
@@ -220,7 +220,7 @@ public static class Program
 
     /// <summary>What is only state: the stems' volumes and the listener's filters, the effect each
     /// sound source last played, the particles playing, the camera, the logos and the level's surfaces.</summary>
-    static void State(List<string> lines)
+    static void OnlyState(List<string> lines)
     {
         StemHandler music = UnityEngine.Object.FindObjectOfType<StemHandler>();
         if (music != null)
