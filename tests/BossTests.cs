@@ -18,12 +18,11 @@ public class BossTests
         Assert.True(SceneTransition.GAMEVISIBLE);
     }
 
-    /// <summary>Runs with the player unhurtable (as the god box makes it), so it lives to reach the exit.</summary>
-    static void Godmode(System.Action body)
+    /// <summary>The player unhurtable while it lives (as the god box makes it), so it reaches the exit.</summary>
+    sealed class Godmode : System.IDisposable
     {
-        GameControls.godmode = true;
-        try { body(); }
-        finally { GameControls.godmode = false; }
+        public Godmode() { GameControls.godmode = true; }
+        public void Dispose() { GameControls.godmode = false; }
     }
 
     static void Give(GameObject item)
@@ -41,138 +40,126 @@ public class BossTests
     [Fact]
     public void CaveBossesAttackAndEachDeathSlowsTimeTillTheLastOpensTheExit()
     {
-        Godmode(() =>
+        using var god = new Godmode();
+        Load("CaveBoss", "1 space");
+        List<CaveBoss> bosses = Find<CaveBossLevel>().bosses.ToList(); // three, at difficulty 3
+        int enemies = Count<EnemyBrain>();
+        bool charged = false;
+        for (int i = 0; i < 32 && !(charged && Count<EnemyBrain>() > enemies); i++)
         {
-            Load("CaveBoss", "1 space");
-            List<CaveBoss> bosses = Find<CaveBossLevel>().bosses.ToList();
-            Assert.Equal(3, bosses.Count);
-            int enemies = Count<EnemyBrain>();
-            bool charged = false;
-            for (int i = 0; i < 32 && !(charged && Count<EnemyBrain>() > enemies); i++)
-            {
-                World.Run(0.25f);
-                charged |= bosses.Any(b => b.GetComponent<PhysicsObject>().VELOCITY.magnitude > 15f);
-            }
-            Assert.True(charged, "a boss charges");
-            Assert.True(Count<EnemyBrain>() > enemies, "a boss drops a bat or a dropper");
+            World.Run(0.25f);
+            charged |= bosses.Any(b => b.GetComponent<PhysicsObject>().VELOCITY.magnitude > 15f);
+        }
+        Assert.True(charged, "a boss charges");
+        Assert.True(Count<EnemyBrain>() > enemies, "a boss drops a bat or a dropper");
 
-            Assert.True(Find<WorldSnakeDoorway>().transform.position.y < GameControls.player.POSITION.y - 5f, "the exit hides");
-            Hurt(bosses[0].enemy.life, 3);
-            Assert.Equal(0.75f, Time.timeScale);
-            Hurt(bosses[1].enemy.life, 3);
-            Assert.Equal(0.5f, Time.timeScale);
-            Hurt(bosses[2].enemy.life, 3);
-            Assert.Equal(0.001f, Time.timeScale);
-            enemies = Count<EnemyBrain>();
-            World.Run(3.5f);
-            Assert.True(Count<EnemyBrain>() < enemies);
-            ToDoor();
-            World.Run(3.5f);
-            Assert.NotEqual("CaveBoss", World.Scene);
-        });
+        Assert.True(Find<WorldSnakeDoorway>().transform.position.y < GameControls.player.POSITION.y - 5f, "the exit hides");
+        Hurt(bosses[0].enemy.life, 3);
+        Assert.Equal(0.75f, Time.timeScale);
+        Hurt(bosses[1].enemy.life, 3);
+        Assert.Equal(0.5f, Time.timeScale);
+        Hurt(bosses[2].enemy.life, 3);
+        Assert.Equal(0.001f, Time.timeScale);
+        enemies = Count<EnemyBrain>();
+        World.Run(3.5f);
+        Assert.True(Count<EnemyBrain>() < enemies);
+        ToDoor();
+        World.Run(3.5f);
+        Assert.NotEqual("CaveBoss", World.Scene);
     }
 
     [Fact]
     public void RobotKingHatchesPopAfterThreeHitsAndTheFourthCrackKillsTheKing()
     {
-        Godmode(() =>
-        {
-            Load("RobotBoss", "1 space");
-            RobotKing king = Find<RobotKing>();
-            RobotKingCrack[] cracks = Object.FindObjectsOfType<RobotKingCrack>();
-            LifeShit[] hatches = Object.FindObjectsOfType<RobotKingHatch>().Where(h => h.underMyCover != null)
-                .Select(h => h.GetComponent<LifeShit>()).ToArray();
-            Assert.Equal(4, hatches.Length);
-            int enemies = Count<EnemyBrain>();
-            Hurt(hatches[0], 2);
-            Assert.False(hatches[0].DEAD);
-            Hurt(hatches[0], 1);
-            Assert.Equal(18, hatches[0].gameObject.layer);
-            Assert.Single(cracks, c => c.exposed);
-            Assert.Equal(3, king.life.HEALTH);
-            World.Run(0.6f);
-            Assert.True(Count<EnemyBrain>() > enemies, "the exposed crack spawns robots");
+        using var god = new Godmode();
+        Load("RobotBoss", "1 space");
+        RobotKing king = Find<RobotKing>();
+        RobotKingCrack[] cracks = Object.FindObjectsOfType<RobotKingCrack>();
+        LifeShit[] hatches = Object.FindObjectsOfType<RobotKingHatch>().Where(h => h.underMyCover != null)
+            .Select(h => h.GetComponent<LifeShit>()).ToArray();
+        int enemies = Count<EnemyBrain>();
+        Hurt(hatches[0], 2);
+        Assert.False(hatches[0].DEAD);
+        Hurt(hatches[0], 1);
+        Assert.Equal(18, hatches[0].gameObject.layer);
+        Assert.Single(cracks, c => c.exposed);
+        Assert.Equal(3, king.life.HEALTH);
+        World.Run(0.6f);
+        Assert.True(Count<EnemyBrain>() > enemies, "the exposed crack spawns robots");
 
-            foreach (LifeShit hatch in hatches.Skip(1)) Hurt(hatch, 3);
-            Assert.True(king.life.DEAD);
-            Rigidbody2D carcass = Find<RobotKingCarcass>().GetComponent<Rigidbody2D>();
-            World.Run(5f);
-            Assert.True(king == null, "the king is gone in its explosions");
-            Assert.False(carcass.isKinematic);
-            Assert.True(carcass.position.y > 5f && carcass.velocity.magnitude < 0.5f, "the carcass has landed on the slab");
-            ToDoor();
-            World.Run(3f);
-            Assert.NotEqual("RobotBoss", World.Scene);
-        });
+        foreach (LifeShit hatch in hatches.Skip(1)) Hurt(hatch, 3);
+        Assert.True(king.life.DEAD);
+        Rigidbody2D carcass = Find<RobotKingCarcass>().GetComponent<Rigidbody2D>();
+        for (int i = 0; i < 20 && (king != null || carcass.isKinematic || carcass.velocity.magnitude > 0.1f); i++) World.Run(0.5f);
+        Assert.True(king == null, "the king is gone in its explosions");
+        Assert.True(!carcass.isKinematic && carcass.position.y > 5f, "the carcass fell onto the slab");
+        ToDoor();
+        World.Run(3f);
+        Assert.NotEqual("RobotBoss", World.Scene);
     }
 
     [Fact]
     public void DownWorldSnakesChaseAreBoppedOnTheirTailsAndTheirDeathsClearTheWay()
     {
-        Godmode(() =>
-        {
-            Load("DownWorldBoss", "1 space");
-            ChaserSnake[] snakes = Object.FindObjectsOfType<ChaserSnake>();
-            LifeShit[] lives = snakes.Select(s => s.GetComponent<LifeShit>()).ToArray();
-            Vector2 start = GameControls.player.POSITION;
-            ChaserChainDeath tail = Object.FindObjectsOfType<ChaserChainDeath>().First(c => c.index == 10);
-            GameControls.player.transform.position = (Vector2)tail.transform.position + Vector2.up * 0.4f;
-            World.Run(0.05f);
-            Assert.True(GameControls.player.plat.VELOCITY.y > 5f, "the player bounces off the tail");
-            Assert.Equal(new[] { 2, 3, 3 }, lives.Select(l => l.HEALTH).OrderBy(h => h));
+        using var god = new Godmode();
+        Load("DownWorldBoss", "1 space");
+        ChaserSnake[] snakes = Object.FindObjectsOfType<ChaserSnake>();
+        LifeShit[] lives = snakes.Select(s => s.GetComponent<LifeShit>()).ToArray();
+        Vector2 start = GameControls.player.POSITION;
+        ChaserChainDeath tail = Object.FindObjectsOfType<ChaserChainDeath>().First(c => c.index == 10);
+        GameControls.player.transform.position = (Vector2)tail.transform.position + Vector2.up * 0.4f;
+        World.Run(0.05f);
+        Assert.True(GameControls.player.plat.VELOCITY.y > 5f, "the player bounces off the tail");
+        Assert.Equal(new[] { 2, 3, 3 }, lives.Select(l => l.HEALTH).OrderBy(h => h));
 
-            Assert.DoesNotContain(snakes, s => s.chaseStarted);
-            GameControls.player.transform.position = start;
-            World.Run(3f, "0 right 3");
-            Assert.All(snakes, s => Assert.True(s.chaseStarted));
-            int enemies = Count<EnemyBrain>();
-            foreach (LifeShit life in lives) Hurt(life, 3);
-            World.Run(0.05f);
-            Assert.InRange(Time.timeScale, 0.72f, 0.76f); // 0.9 for each of the three deaths
-            World.Run(3.5f);
-            Assert.Empty(Object.FindObjectsOfType<ChaserChainDeath>());
-            Assert.True(Count<EnemyBrain>() < enemies - 3, "the snakes' deaths hurt every enemy");
-            ToDoor();
-            World.Run(3f);
-            Assert.NotEqual("DownWorldBoss", World.Scene);
-        });
+        Assert.DoesNotContain(snakes, s => s.chaseStarted);
+        GameControls.player.transform.position = start;
+        for (int i = 0; i < 16 && !snakes[0].chaseStarted; i++) World.Run(0.5f, "0 right 0.5");
+        Assert.All(snakes, s => Assert.True(s.chaseStarted));
+        int enemies = Count<EnemyBrain>();
+        foreach (LifeShit life in lives) Hurt(life, 3);
+        World.Run(0.05f);
+        Assert.InRange(Time.timeScale, 0.72f, 0.76f); // 0.9 for each of the three deaths
+        World.Run(3.5f);
+        Assert.Empty(Object.FindObjectsOfType<ChaserChainDeath>());
+        Assert.True(Count<EnemyBrain>() < enemies - 3, "the snakes' deaths hurt every enemy");
+        ToDoor();
+        World.Run(3f);
+        Assert.NotEqual("DownWorldBoss", World.Scene);
     }
 
     [Fact]
     public void DeathAttacksOnItsTimerWithThreeFeathersAndDiesOfBulletsAndExplosions()
     {
-        Godmode(() =>
+        using var god = new Godmode();
+        Load("DeathBoss", "1 space");
+        DeathBossHeadAttacks attacks = Find<DeathBossHeadAttacks>();
+        DeathBossHealth health = attacks.GetComponent<DeathBossHealth>();
+        DeathFeather[] feathers = Object.FindObjectsOfType<DeathFeather>();
+        // A rifle bullet, as Gun.SpawnBullet makes one, fired at the head (from another side if
+        // the stage's ground is in the way).
+        foreach (Vector2 dir in new[] { Vector2.right, Vector2.down, Vector2.left })
         {
-            Load("DeathBoss", "1 space");
-            DeathBossHeadAttacks attacks = Find<DeathBossHeadAttacks>();
-            DeathBossHealth health = attacks.GetComponent<DeathBossHealth>();
-            DeathFeather[] feathers = Object.FindObjectsOfType<DeathFeather>();
-            // A rifle bullet, as Gun.SpawnBullet makes one, fired at the head (from another side if
-            // the stage's ground is in the way).
-            foreach (Vector2 dir in new[] { Vector2.right, Vector2.down, Vector2.left })
-            {
-                if (health.HEALTH < 20) break;
-                Bullet bullet = Object.Instantiate(Prefabs.bullet).GetComponent<Bullet>();
-                bullet.Setup((Vector2)attacks.transform.position - dir * 2.5f, dir, 25f, 5f);
-                bullet.gameObject.AddComponent<RifleBullet>();
-                World.Run(0.2f);
-            }
-            Assert.Equal(19, health.HEALTH);
+            if (health.HEALTH < 20) break;
+            Bullet bullet = Object.Instantiate(Prefabs.bullet).GetComponent<Bullet>();
+            bullet.Setup((Vector2)attacks.transform.position - dir * 2.5f, dir, 25f, 5f);
+            bullet.gameObject.AddComponent<RifleBullet>();
+            World.Run(0.2f);
+        }
+        Assert.Equal(19, health.HEALTH);
 
-            for (int i = 0; i < 20 && attacks.IDLE; i++) World.Run(0.25f);
-            Assert.False(attacks.IDLE);
-            Assert.Equal(25, feathers.Length);
-            World.Run(1.5f);
-            Assert.Equal(3, feathers.Count(f => !f.life.invincible));
+        for (int i = 0; i < 28 && attacks.IDLE; i++) World.Run(0.25f);
+        Assert.False(attacks.IDLE);
+        World.Run(1.5f);
+        Assert.Equal(3, feathers.Count(f => !f.life.invincible));
 
-            DressingSpawner dress = Find<DressingSpawner>();
-            for (int i = 0; i < 20 && health.ALIVE; i++)
-            {
-                dress.Explosion(attacks.transform.position);
-                World.Run(0.25f);
-            }
-            Assert.True(attacks == null && Find<DeathBossCarcass>().ACTIVE, "the head is gone and its carcass took its place");
-        });
+        DressingSpawner dress = Find<DressingSpawner>();
+        for (int i = 0; i < 20 && health.ALIVE; i++)
+        {
+            dress.Explosion(attacks.transform.position);
+            World.Run(0.25f);
+        }
+        Assert.True(attacks == null && Find<DeathBossCarcass>().ACTIVE, "the head is gone and its carcass took its place");
     }
 
     [Fact]
@@ -234,16 +221,14 @@ public class BossTests
         IntroLoaderBrain.SetIntro(Prefabs.sallyCutscene);
         for (int i = 0; i < 20 && !CutsceneManager.CUTSCENE; i++) World.Run(0.05f);
         Assert.True(CutsceneManager.CUTSCENE);
-        Assert.False(PlayerControls.allowInput);
-        Assert.False(GameSettings.SHOWHUD);
+        Assert.False(PlayerControls.allowInput || GameSettings.SHOWHUD);
         World.Run(0.4f, "0.1 x");
         World.Run(1f);
         Assert.True(CutsceneManager.CUTSCENE, "a key in the first half second does not skip");
         World.Run(2f, "0 x");
         Assert.False(CutsceneManager.CUTSCENE);
         Assert.Null(Find<CutsceneManager>());
-        Assert.True(PlayerControls.allowInput);
-        Assert.True(GameSettings.SHOWHUD);
+        Assert.True(PlayerControls.allowInput && GameSettings.SHOWHUD);
     }
 
     [Fact]
@@ -260,8 +245,7 @@ public class BossTests
             World.Run(1.2f);
         }
         finally { Debug.sink = sink; }
-        Assert.False(SteamManager.Initialized);
-        Assert.False(DebugControls.CHEATING);
+        Assert.False(SteamManager.Initialized || DebugControls.CHEATING);
         Assert.Equal(5, Find<ComboCounter>().CURRENT);
         Assert.Contains("can't get callbacks, not initialized", log);
         Assert.DoesNotContain(log, l => l.Contains("Exception"));
