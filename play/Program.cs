@@ -168,6 +168,14 @@ public static class Program
         EnemyBrain[] enemies = UnityEngine.Object.FindObjectsOfType<EnemyBrain>().Where(e => e.realEnemy && !e.life.DEAD).ToArray();
         EnemyBrain near = enemies.OrderBy(e => (e.POSITION - p.POSITION).sqrMagnitude).FirstOrDefault();
         if (near != null) l.Add(enemies.Length + " enemies, nearest " + Bare(near.name) + " at (" + F(near.POSITION.x) + ", " + F(near.POSITION.y) + ") hp " + near.life.HEALTH);
+        // The bosses' healths: the robot king, its hatches left on, Death, the cave bosses and snakes.
+        var bosses = new List<string>();
+        foreach (RobotKing k in UnityEngine.Object.FindObjectsOfType<RobotKing>())
+            bosses.Add("king hp " + k.life.HEALTH + ", hatches " + k.GetComponentsInChildren<RobotKingHatch>().Count(h => h.gameObject.layer != 18));
+        foreach (DeathBossHealth d in UnityEngine.Object.FindObjectsOfType<DeathBossHealth>()) bosses.Add("death hp " + d.HEALTH);
+        foreach (CaveBoss c in UnityEngine.Object.FindObjectsOfType<CaveBoss>()) bosses.Add("caveboss hp " + c.GetComponent<LifeShit>().HEALTH);
+        foreach (ChaserSnake s in UnityEngine.Object.FindObjectsOfType<ChaserSnake>()) bosses.Add("snake hp " + s.GetComponent<LifeShit>().HEALTH);
+        if (bosses.Count > 0) l.Add("bosses: " + string.Join(", ", bosses));
         if (StateSaver.inst != null)
             l.Add("kills " + StateSaver.inst.killcount + ", combo " + StateSaver.COMBO.CURRENT + ", runes " + StateSaver.RUNECOUNT + ", score " + StateSaver.SCORE_INT);
         var hud = new List<string>();
