@@ -8,6 +8,8 @@ using Object = UnityEngine.Object;
 /// <summary>Starts scenes through play/'s tables and runs frames, from an empty world each time.</summary>
 static class World
 {
+    static string saveDir;
+
     /// <summary>Loads the scene into an empty world; with a fresh save folder unless the test
     /// checks what a save keeps.</summary>
     public static void Load(string scene, bool keepSave = false)
@@ -16,8 +18,10 @@ static class World
             Object.DestroyImmediate(go);
         if (!keepSave)
         {
-            string dir = Path.Combine(Path.GetTempPath(), "platformer-tests-" + Guid.NewGuid().ToString("N"));
-            Environment.SetEnvironmentVariable("GAME_SAVE_DIR", dir);
+            // The last test's save folder goes when the next one is made.
+            if (saveDir != null && Directory.Exists(saveDir)) Directory.Delete(saveDir, true);
+            saveDir = Path.Combine(Path.GetTempPath(), "platformer-tests-" + Guid.NewGuid().ToString("N"));
+            Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saveDir);
         }
         Input.ReleaseAll();
         Time.timeScale = 1f;
