@@ -176,6 +176,9 @@ public static class Program
         foreach (CaveBoss c in UnityEngine.Object.FindObjectsOfType<CaveBoss>()) bosses.Add("caveboss hp " + c.GetComponent<LifeShit>().HEALTH);
         foreach (ChaserSnake s in UnityEngine.Object.FindObjectsOfType<ChaserSnake>()) bosses.Add("snake hp " + s.GetComponent<LifeShit>().HEALTH);
         if (bosses.Count > 0) l.Add("bosses: " + string.Join(", ", bosses));
+        if (CutsceneManager.CUTSCENE) l.Add("cutscene playing");
+        if (!PlayerControls.allowInput) l.Add("input off");
+        if (!GameSettings.SHOWHUD) l.Add("hud off");
         if (StateSaver.inst != null)
             l.Add("kills " + StateSaver.inst.killcount + ", combo " + StateSaver.COMBO.CURRENT + ", runes " + StateSaver.RUNECOUNT + ", score " + StateSaver.SCORE_INT);
         var hud = new List<string>();
