@@ -128,6 +128,7 @@ public static class Program
         string last = null;
         float next = 0f;
         Player watched = null;
+        var bubbles = new HashSet<SpeechSubjectBubble>();
         afterFrame = () =>
         {
             Player p = GameControls.player;
@@ -142,6 +143,11 @@ public static class Program
                 b.OnHitWall += () => Console.WriteLine(Stamp() + "on the wall");
                 b.OnLanded += () => Console.WriteLine(Stamp() + "landed");
             }
+            // The emote bubbles the scripts show over a speaker (talks, answers, Death's speech).
+            foreach (SpeechSubjectBubble bubble in UnityEngine.Object.FindObjectsOfType<SpeechSubjectBubble>())
+                if (bubbles.Add(bubble))
+                    Console.WriteLine(Stamp() + "speech bubble " + (p != null && ((Vector2)bubble.transform.position - p.POSITION).magnitude < 2.5f ? "by the player"
+                        : "at (" + F(bubble.transform.position.x) + ", " + F(bubble.transform.position.y) + ")"));
             if (Time.unscaledTime < next) return;
             next = Time.unscaledTime + 0.25f;
             string line = State();
