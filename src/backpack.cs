@@ -211,8 +211,8 @@ public class Backpack : MonoBehaviour {
                 }
             }
 
-            // godmode follows the activation unless debug god mode owns it.
-            if (!DebugControls.debugGodMode)
+            // godmode follows the worn box's activation unless debug god mode owns it.
+            if (!DebugControls.debugGodMode && item.ONPLAYER)
             {
                 GameControls.godmode = ACTIVATED;
             }

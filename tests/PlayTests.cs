@@ -255,6 +255,18 @@ public class PlayTests
     }
 
     [Fact]
+    public void AWornGodboxKeepsThePlayerUnhurtWhileAnotherLiesOnTheGround()
+    {
+        Player p = Enter("Cave");
+        PlayerHead head = Give<PlayerHead>(Prefabs.heads[1]);
+        Give<Backpack>(Prefabs.backpacks[3]);
+        PlayerItemSpawner.Spawn(p.POSITION + Vector2.right * 6f, Prefabs.backpacks[3], false);
+        World.Run(0.3f, "0 c");
+        Assert.False(p.Hurt(Vector2.right));
+        Assert.Equal(head.life.MAXHEALTH, head.life.HEALTH);
+    }
+
+    [Fact]
     public void AmmoRunsOutTheBackpackRefillsItAndReloadWhileDuckingDrops()
     {
         Player p = Enter("Cave");
