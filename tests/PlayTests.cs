@@ -264,6 +264,8 @@ public class PlayTests
         World.Run(0.3f, "0 c");
         Assert.False(p.Hurt(Vector2.right));
         Assert.Equal(head.life.MAXHEALTH, head.life.HEALTH);
+        World.Run(6f);
+        Assert.True(p.Hurt(Vector2.right), "the box has run out");
     }
 
     [Fact]
