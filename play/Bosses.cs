@@ -193,6 +193,18 @@ public static partial class Prefabs
             | System.Reflection.BindingFlags.NonPublic).SetValue(c, value);
     }
 
+    /// <summary>Death's skull and its two eyes, on the head and again on the carcass.</summary>
+    static AnimationBrain DeathFace(GameObject parent, out AnimationBrain[] eyes)
+    {
+        AnimationBrain skull = Obj("skull", parent).With<AnimationBrain>(a => a.spritesheet = "bigsprites5").Get<AnimationBrain>();
+        eyes = new[]
+        {
+            Obj("eye", parent).At(-0.6f, 0.3f).With<AnimationBrain>(a => a.spritesheet = "bigsprites5").Get<AnimationBrain>(),
+            Obj("eye", parent).At(0.6f, 0.3f).With<AnimationBrain>(a => a.spritesheet = "bigsprites5").Get<AnimationBrain>(),
+        };
+        return skull;
+    }
+
     /// <summary>A plain square outline for the big boss's PolygonCollider2D (an empty one has no shape).</summary>
     static Vector2[] BossSquare(float half)
     {
@@ -245,12 +257,7 @@ public static partial class Prefabs
         // are free choices.
         deathBossHead = Obj("deathboss").With<Rigidbody2D>(r => r.gravityScale = 0f);
         GameObject head = Obj("head", deathBossHead);
-        AnimationBrain skull = Obj("skull", head).With<AnimationBrain>(a => a.spritesheet = "bigsprites5").Get<AnimationBrain>();
-        AnimationBrain[] eyes =
-        {
-            Obj("eye", head).At(-0.6f, 0.3f).With<AnimationBrain>(a => a.spritesheet = "bigsprites5").Get<AnimationBrain>(),
-            Obj("eye", head).At(0.6f, 0.3f).With<AnimationBrain>(a => a.spritesheet = "bigsprites5").Get<AnimationBrain>(),
-        };
+        AnimationBrain skull = DeathFace(head, out AnimationBrain[] eyes);
         Obj("hitbox", head).OnLayer("Enemy")
             .With<PolygonCollider2D>(c => { c.isTrigger = true; c.SetPath(0, BossSquare(2f)); })
             .With<BigBossHitbox>();
@@ -263,12 +270,7 @@ public static partial class Prefabs
         // in; then it hovers, falls (StartFalling makes its outline solid) and loads SpaceSally.
         deathBossCarcass = Obj("deathcarcass").With<Rigidbody2D>(r => r.gravityScale = 0f);
         GameObject carcass = Obj("carcass", deathBossCarcass);
-        AnimationBrain carcassSkull = Obj("skull", carcass).With<AnimationBrain>(a => a.spritesheet = "bigsprites5").Get<AnimationBrain>();
-        AnimationBrain[] carcassEyes =
-        {
-            Obj("eye", carcass).At(-0.6f, 0.3f).With<AnimationBrain>(a => a.spritesheet = "bigsprites5").Get<AnimationBrain>(),
-            Obj("eye", carcass).At(0.6f, 0.3f).With<AnimationBrain>(a => a.spritesheet = "bigsprites5").Get<AnimationBrain>(),
-        };
+        AnimationBrain carcassSkull = DeathFace(carcass, out AnimationBrain[] carcassEyes);
         Obj("hitbox", carcass).With<PolygonCollider2D>(c => { c.isTrigger = true; c.SetPath(0, BossSquare(2f)); });
         Transform pushPos = Obj("pushpos", carcass).transform;
         carcass.With<DeathBossCarcass>(d =>

@@ -182,7 +182,7 @@ public static class Program
         foreach (CaveBoss c in UnityEngine.Object.FindObjectsOfType<CaveBoss>()) bosses.Add("caveboss hp " + c.GetComponent<LifeShit>().HEALTH);
         foreach (ChaserSnake s in UnityEngine.Object.FindObjectsOfType<ChaserSnake>()) bosses.Add("snake hp " + s.GetComponent<LifeShit>().HEALTH);
         if (bosses.Count > 0) l.Add("bosses: " + string.Join(", ", bosses));
-        if (Time.timeScale < 0.995f) l.Add("time scale " + Time.timeScale.ToString("0.00", inv));
+        if (Time.timeScale < 0.995f) l.Add("time scale " + Program.F(Time.timeScale));
         if (CutsceneManager.CUTSCENE) l.Add("cutscene playing");
         if (!PlayerControls.allowInput) l.Add("input off");
         if (!GameSettings.SHOWHUD) l.Add("hud off");
