@@ -124,6 +124,8 @@ public static partial class Prefabs
         // GraveStone reads AnimationBrain.scon in its Awake, so AnimationBrain (from Sprite) comes first.
         gravestone = Sprite("gravestone", "sprites").With<PhysicsObject>();
         GameObject gravePos = Obj("headpos", gravestone).At(0f, 1f);
+        // GraveStone turns and scales the glyph on its face, drawn in front of the stone's sprite (-1000).
+        Obj("glyph", gravestone).At(0f, 0.4f).With<GlyphFace>(g => g.spriteLayer = -990);
         gravestone.With<BackpackRack>(b => b.backpackposTrans = gravePos.transform).With<GraveStone>();
 
         gunAltar = Sprite("gunaltar", "sprites");

@@ -108,19 +108,19 @@ public static partial class Prefabs
         ghost = Flyer("ghost", "smallenemies").With<LifeShit>().With<EnemyBrain>().With<FlyingEnemy>(f => f.maxmovespeed = 6f).With<Ghost>();
         fish = Flyer("fish", "smallenemies").With<LifeShit>().With<EnemyBrain>().With<FlyingEnemy>(f => f.maxmovespeed = 6f).With<Fish>();
 
-        // ---- robots: RobotBase sets skulltype and LifeShit.robot in Start; the table says it too ----
-        robotwalker = Walker("robotwalker", "smallenemies").With<LifeShit>(l => l.robot = true)
-            .With<EnemyBrain>(e => e.skulltype = EnemyBrain.SkullType.robot).With<PatrolBehaviour>().With<RobotBase>().With<RobotWalker>();
+        // ---- robots: RobotBase sets skulltype and LifeShit.robot in Start ----
+        robotwalker = Walker("robotwalker", "smallenemies").With<LifeShit>()
+            .With<EnemyBrain>().With<PatrolBehaviour>().With<RobotBase>().With<RobotWalker>();
         // The head is a second SCON that SeperateSconCreator makes a fixed step later (its sheet is
         // the creator's default); ShootingTurret adds ShootingTurretHead then.
-        shootingturret = Flyer("shootingturret", "smallenemies").With<LifeShit>(l => l.robot = true)
-            .With<EnemyBrain>(e => e.skulltype = EnemyBrain.SkullType.robot).With<WallCrawlingBehaviour>()
+        shootingturret = Flyer("shootingturret", "smallenemies").With<LifeShit>()
+            .With<EnemyBrain>().With<WallCrawlingBehaviour>()
             .With<ShootingBehaviour>(s => s.pre_bullet = enemyBullet).With<RobotBase>().With<SeperateSconCreator>().With<ShootingTurret>();
-        ballerbot = EnemyRoot("ballerbot", "smallenemies").With<PhysicsObject>().With<LifeShit>(l => l.robot = true)
-            .With<EnemyBrain>(e => e.skulltype = EnemyBrain.SkullType.robot).With<RobotBase>().With<BallerBot>();
+        ballerbot = EnemyRoot("ballerbot", "smallenemies").With<PhysicsObject>().With<LifeShit>()
+            .With<EnemyBrain>().With<RobotBase>().With<BallerBot>();
         // FlyingBoxBot raises maxmovespeed itself and makes its propeller; it carries a ballerbot.
-        boxbot = Flyer("boxbot", "smallenemies").With<LifeShit>(l => l.robot = true)
-            .With<EnemyBrain>(e => e.skulltype = EnemyBrain.SkullType.robot).With<FlyingEnemy>().With<RobotBase>().With<FlyingBoxBot>();
+        boxbot = Flyer("boxbot", "smallenemies").With<LifeShit>()
+            .With<EnemyBrain>().With<FlyingEnemy>().With<RobotBase>().With<FlyingBoxBot>();
 
         // ---- down world: CLOUDLING.cs and the rest ----
         // BiteFly, DevilBall, BigCloud and Cloudling play and scale their own animations, which

@@ -237,7 +237,8 @@ public static class Program
     static string F(float v) { return v.ToString("0.00", CultureInfo.InvariantCulture); }
 
     /// <summary>What is only state: the stems' volumes and the listener's filters, the effect each
-    /// sound source last played, the particles playing, the camera, the logos and the level's surfaces.</summary>
+    /// sound source last played, the particles playing (the pool's and ParticleBank's), the camera,
+    /// the logos and the level's surfaces.</summary>
     static void OnlyState(List<string> lines)
     {
         StemHandler music = UnityEngine.Object.FindObjectOfType<StemHandler>();
@@ -254,6 +255,11 @@ public static class Program
         if (effects.Count > 0) lines.Add("effects last played: " + string.Join(", ", effects));
         var particles = UnityEngine.Object.FindObjectsOfType<DPrtclsObjct>().Where(p => p.ALIVE)
             .GroupBy(p => p.ANIM.BRAIN.CURANIM.name).Select(g => g.Key + " x" + g.Count()).ToList();
+        // ParticleBank's particles, by kind; a Particle by its sheet.
+        var bank = UnityEngine.Object.FindObjectsOfType<Particle>().Select(p => "particle " + p.scon.SPRITESHEET)
+            .Concat(new[] { typeof(PlayerDoubleJumpEffect), typeof(SmokePuff), typeof(BulletShell), typeof(BigSkullSplosion) }
+                .SelectMany(t => UnityEngine.Object.FindObjectsOfType(t).Select(o => t.Name)));
+        particles.AddRange(bank.GroupBy(n => n).Select(g => g.Key + " x" + g.Count()));
         if (particles.Count > 0) lines.Add("particles playing: " + string.Join(", ", particles));
         UnityEngine.Camera cam = UnityEngine.Camera.main;
         if (cam != null) lines.Add("camera: background " + cam.backgroundColor + ", size " + F(cam.orthographicSize));

@@ -305,11 +305,12 @@ public static partial class Scenes
         StoryGenerator().With<SallysButtRoom>();
     }
 
-    /// <summary>The tutorial spreads the skull head, the rifle and the backpack that lie in the scene.</summary>
+    /// <summary>The tutorial spreads the skull head, the rifle and the backpack that lie in the scene,
+    /// so the generator spawns no loot of its own.</summary>
     static void TutorialLevelScene()
     {
         Level();
-        StoryGenerator().With<TutorialLevel>();
+        StoryGenerator().With<TutorialLevel>().Get<WalkerGenerator>().spawnLoot = false;
         Object.Instantiate(Prefabs.heads[1], new Vector3(2f, 2f), Quaternion.identity);
         Object.Instantiate(Prefabs.guns[0], new Vector3(2f, 2f), Quaternion.identity);
         Object.Instantiate(Prefabs.backpacks[0], new Vector3(2f, 2f), Quaternion.identity);

@@ -128,7 +128,7 @@ public class CutsceneManager : MonoBehaviour
                 maxtime.Count();
 
             if (!hidden)
-                GameControls.ShowInputPromptJump(position);
+                GameControls.ShowInputPromptJump(transform.position);
 
             if (maxtime.DONE || PlayerControls.AnyKey())
                 HideAll();
