@@ -42,16 +42,12 @@ namespace Steamworks
 
     public static partial class SteamUser
     {
-        public static CSteamID GetSteamID() { return CSteamID.Nil; }
+        public static CSteamID GetSteamID() { return new CSteamID(); }
     }
 
     public partial struct CSteamID
     {
         public ulong m_SteamID;
-
-        public CSteamID(ulong id) { m_SteamID = id; }
-
-        public static CSteamID Nil { get { return new CSteamID(0); } }
 
         public static bool operator ==(CSteamID a, CSteamID b) { return a.m_SteamID == b.m_SteamID; }
         public static bool operator !=(CSteamID a, CSteamID b) { return a.m_SteamID != b.m_SteamID; }
@@ -63,8 +59,6 @@ namespace Steamworks
     /// <summary>A handle to an API call; every one here is the invalid zero handle.</summary>
     public partial struct SteamAPICall_t
     {
-        public ulong m_SteamAPICall;
-
         public static SteamAPICall_t Invalid { get { return new SteamAPICall_t(); } }
     }
 
@@ -73,10 +67,7 @@ namespace Steamworks
         public ulong m_SteamLeaderboard;
     }
 
-    public partial struct SteamLeaderboardEntries_t
-    {
-        public ulong m_SteamLeaderboardEntries;
-    }
+    public partial struct SteamLeaderboardEntries_t { }
 
     public partial struct LeaderboardEntry_t
     {

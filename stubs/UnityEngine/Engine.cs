@@ -362,12 +362,9 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public string method;
-            public float repeat = -1f;
             public void Run()
             {
                 if (owner == null) return;
-                if (repeat >= 0f)
-                    timers.Add(new Timer { at = Time.time + repeat, run = Run });
                 Call(owner, method);
             }
         }
@@ -503,47 +500,13 @@ namespace UnityEngine
             if (m == null) { Debug.LogError("Coroutine '" + methodName + "' couldn't be started!"); return null; }
             object result = m.Invoke(this, m.GetParameters().Length == 1 ? new[] { value } : null);
             if (!(result is IEnumerator e)) return null;
-            Coroutine co = StartCoroutine(e);
-            co.method = methodName;
-            return co;
-        }
-        public void StopCoroutine(string methodName)
-        {
-            foreach (Coroutine co in Engine.coroutines)
-                if (co.owner == this && co.method == methodName) co.done = true;
-        }
-        public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopCoroutine(IEnumerator routine)
-        {
-            foreach (Coroutine co in Engine.coroutines)
-                if (co.owner == this && co.stack.Contains(routine)) co.done = true;
-        }
-        public void StopAllCoroutines()
-        {
-            foreach (Coroutine co in Engine.coroutines) if (co.owner == this) co.done = true;
+            return StartCoroutine(e);
         }
 
         public void Invoke(string methodName, float time)
         {
             var call = new Engine.InvokeCall { owner = this, method = methodName };
             Engine.timers.Add(new Engine.Timer { at = Time.time + time, run = call.Run });
-        }
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            var call = new Engine.InvokeCall { owner = this, method = methodName, repeat = repeatRate };
-            Engine.timers.Add(new Engine.Timer { at = Time.time + time, run = call.Run });
-        }
-        public void CancelInvoke()
-        {
-            Engine.timers.RemoveAll(t => t.run.Target is Engine.InvokeCall ic && ic.owner == this);
-        }
-        public void CancelInvoke(string methodName)
-        {
-            Engine.timers.RemoveAll(t => t.run.Target is Engine.InvokeCall ic && ic.owner == this && ic.method == methodName);
-        }
-        public bool IsInvoking(string methodName)
-        {
-            return Engine.timers.Any(t => t.run.Target is Engine.InvokeCall ic && ic.owner == this && ic.method == methodName);
         }
     }
 
@@ -552,7 +515,6 @@ namespace UnityEngine
     {
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal MonoBehaviour owner;
-        internal string method;
         internal bool done;
         internal object waitingFor;
         internal float resumeAt;

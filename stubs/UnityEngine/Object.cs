@@ -30,13 +30,7 @@ namespace UnityEngine
         public override int GetHashCode() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
-        public static void Destroy(Object obj) { Destroy(obj, 0f); }
-        public static void Destroy(Object obj, float t)
-        {
-            if (obj == null) return;
-            if (t <= 0f) Engine.destroyQueue.Add(obj);
-            else Engine.timers.Add(new Engine.Timer { at = Time.time + t, run = () => { if (obj != null) Engine.destroyQueue.Add(obj); } });
-        }
+        public static void Destroy(Object obj) { if (obj != null) Engine.destroyQueue.Add(obj); }
         public static void DestroyImmediate(Object obj) { if (obj != null) Engine.DestroyNow(obj); }
 
         public static void DontDestroyOnLoad(Object target)
@@ -83,7 +77,6 @@ namespace UnityEngine
         public int layer;
         public bool isStatic;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] types)
         {
             this.name = name;
@@ -159,11 +152,6 @@ namespace UnityEngine
             if (!found && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver!");
         }
-
-        public static GameObject Find(string name)
-        {
-            return Engine.gameObjects.FirstOrDefault(g => g.live && g.name == name);
-        }
     }
 
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -182,10 +170,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) { return owner.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return owner.GetComponentsInChildren<T>(includeInactive); }
         public T GetComponentInParent<T>() { return owner.GetComponentInParent<T>(); }
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            owner.SendMessage(methodName, value, options);
-        }
     }
 
     public partial class Behaviour : Component

@@ -29,8 +29,7 @@ namespace UnityEngine
     }
     public partial class CanvasRenderer : Component
     {
-        Color color = Color.white;
-        public void SetColor(Color c) { color = c; }
+        public void SetColor(Color c) { }
     }
 
     public partial class GUIStyleState { public Color textColor; }
@@ -87,8 +86,7 @@ namespace UnityEngine.EventSystems
     public partial class EventSystem : Behaviour
     {
         public static EventSystem current { get { return (EventSystem)Object.FindObjectOfType(typeof(EventSystem)); } }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+        public void SetSelectedGameObject(GameObject selected) { }
     }
 }
 
