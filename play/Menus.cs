@@ -53,9 +53,28 @@ public static partial class Prefabs
 
         GameObject pause = Ui("Pause", inGameMenu).With<CanvasRenderer>().With<Menu>(m => m.active = true).With<MenuFunctions>();
         MenuFunctions functions = pause.Get<MenuFunctions>();
+        // The options pages are the pause page's siblings, so the pause page's buttons stay its own;
+        // the in-game options leave out the language, reset-save and interface buttons.
+        Menu pauseMenu = pause.Get<Menu>();
+        GameObject options = Ui("Options", inGameMenu).With<CanvasRenderer>().With<Menu>().With<OptionsMenu>();
+        GameObject graphics = Ui("Graphics", inGameMenu).With<CanvasRenderer>().With<Menu>().With<GraphicsOptions>();
         Hook(Ui("resume", pause), "resume", functions, "ResumeGame");
+        Hook(Ui("options", pause), "options", pauseMenu, "SwitchMenu", options.Get<Menu>());
         Hook(Ui("restart level", pause), "restart level", functions, "RestartLevel");
         Hook(Ui("exit to menu", pause), "exit to menu", functions, "ExitToMenu");
+
+        OptionsMenu o = options.Get<OptionsMenu>();
+        o.master_btn = Hook(Ui("master volume", options), "master volume");
+        o.music_btn = Hook(Ui("music", options), "music");
+        o.sfx_btn = Hook(Ui("sfx", options), "sfx");
+        o.sc_btn = Hook(Ui("screenshake", options), "screenshake");
+        Hook(Ui("graphics", options), "graphics", options.Get<Menu>(), "SwitchMenu", graphics.Get<Menu>());
+        Hook(Ui("back", options), "back", options.Get<Menu>(), "SwitchMenu", pauseMenu);
+
+        GraphicsOptions g = graphics.Get<GraphicsOptions>();
+        g.resolutionbtn = Hook(Ui("resolution", graphics), "[NO_KEY]");
+        g.fullscreenbtn = Hook(Ui("fullscreen", graphics), "[NO_KEY]");
+        Hook(Ui("back", graphics), "back", graphics.Get<Menu>(), "SwitchMenu", options.Get<Menu>());
 
         GameObject score = Ui("ScoreMenu", inGameMenu).With<CanvasRenderer>().With<Menu>().With<ScoreMenu>();
         ScoreMenu s = score.Get<ScoreMenu>();
@@ -66,10 +85,10 @@ public static partial class Prefabs
         s.exitbtn = Hook(Ui("exit", score), "exit");
     }
 
-    static Button Hook(GameObject go, string key, Object target = null, string method = null)
+    static Button Hook(GameObject go, string key, Object target = null, string method = null, object arg = null)
     {
         Button b = go.With<Text>().With<Button>(x => x.textKey = key).Get<Button>();
-        if (target != null) b.onPressed.AddPersistentListener(target, method);
+        if (target != null) b.onPressed.AddPersistentListener(target, method, arg);
         return b;
     }
 }

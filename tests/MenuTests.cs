@@ -77,9 +77,24 @@ public class MenuTests
     {
         World.Load("Cave");
         World.Run(3f, "1.5 space", "2.5 escape");
-        World.Run(2f, "0.2 down", "0.5 down", "0.8 return");
+        World.Run(2f, "0.2 down", "0.5 down", "0.8 down", "1.1 return");
         Assert.Equal("Menu", World.Scene);
         Assert.True(GameControls.player == null);
+    }
+
+    [Fact]
+    public void ThePauseMenusOptionsChangeTheVolumeAndEscapeGoesBackThenResumes()
+    {
+        World.Load("Cave");
+        float before = GameSettings.SETTINGS.master;
+        World.Run(3f, "1.5 space", "2.5 escape");
+        World.Run(2f, "0.2 down", "0.5 return", "1 left", "1.5 escape");
+        Assert.True(GameControls.PAUSED);
+        Assert.Contains("master volume : " + Mathf.RoundToInt((before - 0.1f) * 100) + "%", Texts());
+        World.Run(1f, "0.2 escape");
+        Assert.False(GameControls.PAUSED);
+        World.Load("Menu", keepSave: true);
+        Assert.Equal(before - 0.1f, GameSettings.SETTINGS.master, 3);
     }
 
     [Fact]
