@@ -80,10 +80,13 @@ public static class Program
         return list;
     }
 
-    /// <summary>Seeds Random, builds the prefabs and hands the scene table to the SceneManager.</summary>
+    /// <summary>Seeds Random, reads the kept screen settings and language, builds the prefabs and
+    /// hands the scene table to the SceneManager.</summary>
     public static void Start(int seed)
     {
         UnityEngine.Random.InitState(seed);
+        Screen.Load();
+        Language.Load();
         if (Prefabs.player == null) Prefabs.Build();
         Scenes.CollisionMatrix();
         SceneManager.builder = Scenes.Build;

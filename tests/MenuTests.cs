@@ -98,6 +98,20 @@ public class MenuTests
     }
 
     [Fact]
+    public void TheLanguageResolutionAndFullScreenChosenComeBackOnTheNextStart()
+    {
+        World.Load("Menu");
+        World.Run(6f, "0.5 down", "1 return", "1.5 down", "1.8 down", "2.1 down", "2.4 down", "2.7 down", "3 return",
+            "3.5 down", "3.8 down", "4.1 return", "4.6 return", "5 down", "5.3 return");
+        Assert.Contains("language : Deutsch", Texts());
+        World.Load("Menu", keepSave: true);
+        World.Run(0.5f);
+        Assert.Contains("language : Deutsch", Texts());
+        Assert.Contains("resolution : 1280x720", Texts());
+        Assert.Contains("fullscreen : off", Texts());
+    }
+
+    [Fact]
     public void TheLanguageButtonCyclesTheLanguages()
     {
         World.Load("Menu");

@@ -141,7 +141,8 @@ namespace UnityEngine
     {
         public static int width { get { return currentResolution.width; } }
         public static int height { get { return currentResolution.height; } }
-        public static bool fullScreen = true;
+        public static bool fullScreen { get { return full; } set { full = value; Keep(); } }
+        static bool full = true;
         public static Resolution currentResolution = new Resolution { width = 1920, height = 1080 };
         public static Resolution[] resolutions =
         {
@@ -152,6 +153,19 @@ namespace UnityEngine
         {
             currentResolution = new Resolution { width = width, height = height };
             fullScreen = fullscreen;
+        }
+
+        /// <summary>The player keeps the resolution and full screen between runs: screen.txt in the
+        /// save folder holds "width height fullscreen", written on each change.</summary>
+        static string KeptPath { get { return Path.Combine(Application.persistentDataPath, "screen.txt"); } }
+        static void Keep() { File.WriteAllText(KeptPath, currentResolution.width + " " + currentResolution.height + " " + full); }
+
+        /// <summary>At the player's start: the kept settings, or 1920x1080 full screen.</summary>
+        public static void Load()
+        {
+            string[] v = File.Exists(KeptPath) ? File.ReadAllText(KeptPath).Split(' ') : new[] { "1920", "1080", "True" };
+            currentResolution = new Resolution { width = int.Parse(v[0]), height = int.Parse(v[1]) };
+            full = bool.Parse(v[2]);
         }
     }
 
