@@ -77,9 +77,38 @@ public class MenuTests
     {
         World.Load("Cave");
         World.Run(3f, "1.5 space", "2.5 escape");
-        World.Run(2f, "0.2 down", "0.5 down", "0.8 return");
+        World.Run(2f, "0.2 down", "0.5 down", "0.8 down", "1.1 return");
         Assert.Equal("Menu", World.Scene);
         Assert.True(GameControls.player == null);
+    }
+
+    [Fact]
+    public void ThePauseMenusOptionsChangeTheVolumeAndEscapeGoesBackThenResumes()
+    {
+        World.Load("Cave");
+        float before = GameSettings.SETTINGS.master;
+        World.Run(3f, "1.5 space", "2.5 escape");
+        World.Run(2f, "0.2 down", "0.5 return", "1 left", "1.5 escape");
+        Assert.True(GameControls.PAUSED);
+        Assert.Contains("master volume : " + Mathf.RoundToInt((before - 0.1f) * 100) + "%", Texts());
+        World.Run(1f, "0.2 escape");
+        Assert.False(GameControls.PAUSED);
+        World.Load("Menu", keepSave: true);
+        Assert.Equal(before - 0.1f, GameSettings.SETTINGS.master, 3);
+    }
+
+    [Fact]
+    public void TheLanguageResolutionAndFullScreenChosenComeBackOnTheNextStart()
+    {
+        World.Load("Menu");
+        World.Run(6f, "0.5 down", "1 return", "1.5 down", "1.8 down", "2.1 down", "2.4 down", "2.7 down", "3 return",
+            "3.5 down", "3.8 down", "4.1 return", "4.6 return", "5 down", "5.3 return");
+        Assert.Contains("language : Deutsch", Texts());
+        World.Load("Menu", keepSave: true);
+        World.Run(0.5f);
+        Assert.Contains("language : Deutsch", Texts());
+        Assert.Contains("resolution : 1280x720", Texts());
+        Assert.Contains("fullscreen : off", Texts());
     }
 
     [Fact]
