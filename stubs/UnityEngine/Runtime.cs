@@ -57,10 +57,8 @@ namespace UnityEngine
         public static bool GetKeyDown(KeyCode key) { return GetKeyDown(Name(key)); }
         public static bool GetKeyUp(string name) { return up.Contains(name); }
         public static bool anyKeyDown { get { return down.Count > 0; } }
-        public static bool anyKey { get { return held.Count > 0; } }
         public static bool GetMouseButtonDown(int button) { return GetKeyDown("mouse " + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp("mouse " + button); }
-        public static bool GetMouseButton(int button) { return GetKey("mouse " + button); }
 
         static (string[] negative, string[] positive) Keys(string name)
         {
@@ -71,10 +69,8 @@ namespace UnityEngine
             var keys = Keys(name);
             return (keys.positive.Any(GetKey) ? 1f : 0f) - (keys.negative.Any(GetKey) ? 1f : 0f);
         }
-        public static float GetAxisRaw(string name) { return GetAxis(name); }
         public static bool GetButton(string name) { return Keys(name).positive.Any(GetKey); }
         public static bool GetButtonDown(string name) { return Keys(name).positive.Any(GetKeyDown); }
-        public static bool GetButtonUp(string name) { return Keys(name).positive.Any(GetKeyUp); }
     }
 
     public static class Debug
@@ -83,7 +79,6 @@ namespace UnityEngine
         public static Action<string> sink = Console.WriteLine;
 
         public static void Log(object message) { sink(message == null ? "Null" : message.ToString()); }
-        public static void LogWarning(object message) { Log(message); }
         public static void LogError(object message) { Log(message); }
         /// <summary>The exception with the scripts' part of its stack, as Unity's console shows it.</summary>
         public static void LogException(Exception exception)
@@ -91,7 +86,6 @@ namespace UnityEngine
             sink(string.Join(Environment.NewLine, exception.ToString().Split('\n')
                 .Select(l => l.TrimEnd('\r')).Where(l => !l.Contains(" System.Reflection.") && !l.Contains(" InvokeStub_"))));
         }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
         public static void DrawRay(Vector3 start, Vector3 dir) { }
@@ -203,16 +197,15 @@ namespace UnityEngine
 
     public static class GUI
     {
-        /// <summary>Where labels go, once each time a label's text changes.</summary>
-        public static Action<string> labelSink = s => Debug.Log(s);
         static readonly Dictionary<string, string> shown = new Dictionary<string, string>();
         public static void Label(Rect position, string text) { Label(position, text, null); }
+        /// <summary>Logs a label once each time its text changes.</summary>
         public static void Label(Rect position, string text, GUIStyle style)
         {
             string key = position.x + "," + position.y;
             if (shown.TryGetValue(key, out string old) && old == text) return;
             shown[key] = text;
-            labelSink(text);
+            Debug.Log(text);
         }
     }
 }
