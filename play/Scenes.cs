@@ -42,7 +42,10 @@ public static partial class Scenes
     {
         int[] meets = { LayerMask.NameToLayer("Ground"), LayerMask.NameToLayer("Wall"), LayerMask.NameToLayer("Roof"), LayerMask.NameToLayer("Water") };
         for (int layer = 0; layer < 32; layer++)
+        {
             Physics2D.IgnoreLayerCollision(18, layer, System.Array.IndexOf(meets, layer) < 0);
+            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("TransparentFX"), layer, layer != 0);
+        }
     }
 
     /// <summary>Builds the named scene's root objects; SceneManager calls it on each load.</summary>

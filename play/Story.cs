@@ -368,7 +368,10 @@ public static partial class Prefabs
 
     static GameObject SallyWhale(string name)
     {
-        GameObject whale = Obj(name)
+        // The face is solid for SallyBall, which counts a hit on it; on TransparentFX, which meets
+        // only the ball's layer, so the player walks through her for the hug.
+        GameObject whale = Obj(name).OnLayer("TransparentFX")
+            .With<CircleCollider2D>(c => { c.radius = 1.2f; c.offset = new Vector2(0f, 0.5f); })
             .With<IndependentFlickerColor>(f => f.myColor = FlickeringColor.GameColors.FRIEND)
             .With<WhaleFace>();
         SallyPlate(whale, "skin", WhaleFacePlate.FacePartType.Skin, 0f, 0f);

@@ -197,6 +197,25 @@ public class BossTests
     }
 
     [Fact]
+    public void TheBallMeetsSallysFaceAndEachHitCounts()
+    {
+        Load("CaveSally", "1 space");
+        WhaleFace face = Find<WhaleFace>();
+        GameControls.player.transform.position = face.transform.position + new Vector3(-5f, 0f);
+        Give(Prefabs.backpacks[4]);
+        World.Run(0.5f, "0.2 c");
+        PhysicsObject ball = Find<SallyBall>().GetComponent<PhysicsObject>();
+        // Thrown at her face from the left, above the player: the third hit surprises her.
+        for (int i = 0; i < 3; i++)
+        {
+            ball.transform.position = face.transform.position + new Vector3(-2f, 1f);
+            ball.VELOCITY = Vector2.right * 10f;
+            World.Run(0.3f);
+        }
+        Assert.Equal(WhaleFace.SallyEmotions.surprised, face.emotions);
+    }
+
+    [Fact]
     public void DeathSpeaksAndWaitsForTheAnswersThenChasesAndItsCatchLoadsTheNextLevel()
     {
         Load("DownSally");
