@@ -26,26 +26,18 @@ public static partial class Scenes
             d.shootingturret = Prefabs.shootingturret;
             d.boxbot = Prefabs.boxbot;
             d.bitefly = Prefabs.bitefly;
-            d.death = Prefabs.death;
-            d.hillfriend = Prefabs.hillfriend;
             d.devilball = Prefabs.devilball;
             d.devilrunner = Prefabs.devilrunner;
             d.fish = Prefabs.fish;
             d.fatbug = Prefabs.fatbug;
             d.wallcanon = Prefabs.wallcanon;
-            d.bigCloud = Prefabs.bigCloud;
-            d.deathTomb = Prefabs.deathTomb;
-            d.jumpfly = Prefabs.jumpfly;
-            d.walljumper = Prefabs.walljumper;
             d.bopSkull = Prefabs.bopSkull;
 
             d.newdoorway = Prefabs.newdoorway;
             d.newbutthole = Prefabs.newbutthole;
-            d.hanglamp = Prefabs.hanglamp;
             d.spirit = Prefabs.spirit;
             d.lootammo = Prefabs.ammo;
             d.lootheart = Prefabs.heart;
-            d.lootfruit = Prefabs.lootfruit;
             d.chest = Prefabs.chest;
             d.critter = Prefabs.critter;
             d.fakePlatform = Prefabs.fakePlatform;
@@ -70,12 +62,13 @@ public static partial class Scenes
 
 /// <summary>
 /// DressingSpawner's props: the world snake's door and butthole, critters, altars, racks, the
-/// merchant, explosions and the small pickups. No script reads DressingSpawner's lootcoin, fruit,
-/// grammophone, headtree, shotgun or rifle, so they stay empty.
+/// merchant, explosions and the small pickups. DressingSpawner's lootcoin, lootfruit, fruit,
+/// grammophone, headtree, shotgun, rifle and hanglamp stay empty, as do its death, hillfriend,
+/// bigCloud, deathTomb, jumpfly and walljumper: no script that a scene holds spawns them.
 /// </summary>
 public static partial class Prefabs
 {
-    public static GameObject snakeLimb, newdoorway, newbutthole, hanglamp, spirit, lootfruit, chest, critter, fakePlatform,
+    public static GameObject snakeLimb, newdoorway, newbutthole, spirit, chest, critter, fakePlatform,
         clothesrack, gravestone, flowerball, sallyball, gunAltar, explosion, twinklestar, merchant, sellaltar;
 
     static partial void BuildDressing()
@@ -151,8 +144,5 @@ public static partial class Prefabs
         sallyball = Sprite("sallyball", "sprites").With<PhysicsObject>().With<SallyBall>();
         twinklestar = Sprite("twinklestar", "sprites").With<TwinkleStar>();
         spirit = Sprite("spirit", "sprites").With<Spirit>();
-        // Shot down: on the Enemy layer, with a collider for the bullets' rays.
-        hanglamp = Sprite("hanglamp", "sprites", "Enemy").With<CircleCollider2D>(c => c.radius = 0.25f).With<LifeShit>().With<HangLamp>();
-        lootfruit = Drop<FruitItem>("fruit");
     }
 }

@@ -6,7 +6,7 @@ using static Table;
 /// Shared choices, as the scripts give no values for them:
 /// - health is LifeShit's default 3 throughout (the robots' smoking needs more than 1);
 /// - the flyers and wall crawlers carry weight 0, since they hover or cling by setting their
-///   velocity each frame; the walkers, bouncers and the tomb keep PhysicsObject's default 3;
+///   velocity each frame; the walkers and bouncers keep PhysicsObject's default 3;
 /// - FlyingEnemy.maxmovespeed is 6, the value FlyingBoxBot eases its own to;
 /// - PlatformerBrain walkers get the player's drags, weight and jump, and movespeed 4, the speed
 ///   DevilRunner sets for walking;
@@ -16,12 +16,11 @@ using static Table;
 public static partial class Prefabs
 {
     public static GameObject goblin, mole, bat, dropper, ghost, slug, robotwalker, ballerbot, shootingturret, boxbot,
-        bitefly, death, hillfriend, devilball, devilrunner, fish, fatbug, wallcanon, bigCloud, deathTomb, jumpfly,
-        walljumper, bopSkull;
+        bitefly, devilball, devilrunner, fish, fatbug, wallcanon, bopSkull;
 
-    /// <summary>What the enemies instantiate: ShootingBehaviour's bullet, BigCloud's cloudlings, and
-    /// the CaveBoss scene's EnemySpawnBrain snake (snakeSpawnerPrefab) with its body part.</summary>
-    public static GameObject enemyBullet, cloudling, snakeSpawner, snakeBody;
+    /// <summary>What the enemies instantiate: ShootingBehaviour's bullet, and the CaveBoss scene's
+    /// EnemySpawnBrain snake (snakeSpawnerPrefab) with its body part.</summary>
+    public static GameObject enemyBullet, snakeSpawner, snakeBody;
 
     /// <summary>An enemy's root: tagged and layered Enemy (bullets and the scripts' enemymask
     /// queries find it by its collider), coloured as an enemy. AnimationBrain's Awake makes the SCON
@@ -56,26 +55,6 @@ public static partial class Prefabs
         return Obj("Hitbox", parent).OnLayer("Enemy")
             .With<CircleCollider2D>(c => { c.radius = radius; c.isTrigger = true; })
             .With<EnemyHitbox>(h => { h.isActive = active; h.boppable = boppable; });
-    }
-
-    /// <summary>The hopping enemies draw with an AnimContainer and an AnimBrain part whose sprite
-    /// name gives its idle frame; their SCON only carries the colour, so it is a fake (scale 0).
-    /// JumpFlyer and WallJumper fetch SoundEffectsBank, which EnemyBrain adds.</summary>
-    static GameObject Hopper(string name, int idleFrame)
-    {
-        GameObject go = Obj(name).Tagged("Enemy").OnLayer("Enemy")
-            .With<FlickeringColor>(f => f.myColor = FlickeringColor.GameColors.ENEMY)
-            .With<AnimationBrain>(a => a.fakeScon = true)
-            .With<PhysicsObject>()
-            .With<CollisionHelper>(c => c.surfaceMask = LayerMask.GetMask("Ground", "Wall"))
-            .With<LifeShit>()
-            .With<EnemyBrain>(e => e.handleanimations = false)
-            .With<AnimContainer>(a => a.animating = true);
-        // Six idle frames, the length of the scripts' other loops; the idle frame is a free choice
-        // in the gap before the script's first animation.
-        Obj("sprite", go).With<SpriteRenderer>(r => r.sprite = new Sprite { name = "sprites_" + idleFrame })
-            .With<AnimBrain>(a => { a.spriteSheet = "sprites"; a.idleAnimFrames = 6; });
-        return go;
     }
 
     static partial void BuildEnemies()
@@ -136,44 +115,8 @@ public static partial class Prefabs
             .With<WallCrawlingBehaviour>(w => w.walkspeed = 1f).With<WallPatrolBehaviour>()
             .With<ShootingBehaviour>(s => s.pre_bullet = enemyBullet).With<WallCanon>();
 
-        // BigCloud's big skull is a free choice (only CaveBoss sets big in code).
-        cloudling = Flyer("cloudling", "sprites").With<LifeShit>().With<EnemyBrain>(e => e.handleanimations = false)
-            .With<FlyingEnemy>().With<Cloudling>();
-        bigCloud = Flyer("bigcloud", "bigsprites").With<LifeShit>()
-            .With<EnemyBrain>(e => { e.handleanimations = false; e.skulltype = EnemyBrain.SkullType.big; })
-            .With<FlyingEnemy>().With<BigCloud>(b => b.cloudlingPrefab = cloudling);
-
         // ---- fart world ----
-        // The tomb settles on the ground (DressingSpawner lifts what it spawns half a unit inside
-        // the level); its stone is a hitbox on the sprite, kept (unboppable) when it breaks. It
-        // revives itself on death, so it is not destroyed, and it plays its own "broken" loop.
-        deathTomb = EnemyRoot("deathtomb", "bigsprites2").With<PhysicsObject>().With<LifeShit>(l => l.destroyondeath = false)
-            .With<EnemyBrain>(e => e.handleanimations = false);
-        GameObject stone = Hitbox(deathTomb, 0.4f, true, true);
-        deathTomb.With<DeathTomb>(t => t.hitboxes = new[] { stone.Get<EnemyHitbox>() });
-
-        jumpfly = Hopper("jumpfly", 28).With<FlyingBall>().With<JumpFlyer>(j => j.surfaceMask = LayerMask.GetMask("Ground", "Wall"));
-        walljumper = Hopper("walljumper", 50).With<WallJumper>(w => w.surfaceMask = LayerMask.GetMask("Ground", "Wall"));
         bopSkull = Flyer("bopskull", "sprites").With<LifeShit>().With<EnemyBrain>().With<BopSkull>();
-
-        // ---- the two characters among the enemy fields ----
-        // Death moves its own Rigidbody2D and flies; being shot makes it sad, so it is on the enemy
-        // layer, but it is never destroyed. Sheet: free choice.
-        death = Obj("death").OnLayer("Enemy")
-            .With<FlickeringColor>(f => f.myColor = FlickeringColor.GameColors.FRIEND)
-            .With<AnimationBrain>(a => a.spritesheet = "bigsprites5")
-            .With<Rigidbody2D>(r => { r.gravityScale = 0f; r.constraints = RigidbodyConstraints2D.FreezeRotation; })
-            .With<CircleCollider2D>(c => { c.radius = 0.5f; c.isTrigger = true; })
-            .With<LifeShit>(l => l.destroyondeath = false)
-            .With<Death>();
-        // HillFriend sets up its SCON with two renderers; movespeed is a free choice.
-        hillfriend = Obj("hillfriend")
-            .With<FlickeringColor>(f => f.myColor = FlickeringColor.GameColors.FRIEND)
-            .With<AnimationBrain>(a => { a.spritesheet = "bigsprites2"; a.renderers = 2; })
-            .With<CircleCollider2D>(c => c.radius = 0.25f)
-            .With<PlatformerBrain>(p => { p.movespeed = 2f; p.grounddrag = 0.3f; p.airdrag = 0.15f; p.jumpheight = 10f; p.weight = 3f; })
-            .With<LifeShit>()
-            .With<HillFriend>();
 
         // ---- the cave boss's snake: it brings the EnemySpawnBrain's enemies in ----
         // The body parts copy the head's colour, so they have no FlickeringColor. Sheet: free choice.

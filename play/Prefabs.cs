@@ -9,7 +9,7 @@ using static Table;
 /// </summary>
 public static partial class Prefabs
 {
-    public static GameObject inputPrompt, particle, bullet, player, rune, ammo, heart, coin;
+    public static GameObject inputPrompt, particle, bullet, player, rune, ammo, heart;
     public static GameObject gonnerLogo, inGameMenu, highscoreText, creditsText;
     public static GameObject[] heads, guns, backpacks;
 
@@ -122,7 +122,6 @@ public static partial class Prefabs
 
         ammo = Drop<AmmoDrop>("ammo");
         heart = Drop<HeartDrop>("heart");
-        coin = Drop<CoinDrop>("coin");
         // Glyph builds its own sprite parts; LightCreator comes after it to find part 0's SCON.
         rune = Obj("rune").OnLayer("Pickup").With<PhysicsObject>().With<Loot>().With<Glyph>().With<LightCreator>();
 

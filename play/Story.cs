@@ -228,7 +228,6 @@ public static partial class Scenes
         State(spawnPlayer: false);
         GameObject canvas = Canvas();
         Text explain = Ui("explain", canvas).With<Text>(t => t.text = "5: next logo, 6: all, y/u/i/o: takes, q/e: zoom, 1: hide this").Get<Text>();
-        Ui("movable logo", canvas).With<MovableLogo>();
         StoryLogo("gonner logo", 0.5f, 0.6f);
         StoryLogo("press start", 0.5f, 0.3f);
         StoryLogo("out in oct", 0.5f, 0.2f);
