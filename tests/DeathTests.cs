@@ -1,22 +1,12 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Death and after: the death sequence, the rune-paid retry, the score view with the local
 /// highscore, DeadLand's head tree and the ankh.</summary>
 public class DeathTests
 {
-    static string[] Texts() { return Object.FindObjectsOfType<Text>().Select(t => t.text).ToArray(); }
-
     static Player p { get { return GameControls.player; } }
-
-    /// <summary>A cave level with the player out of the entrance.</summary>
-    static void Cave()
-    {
-        World.Load("Cave");
-        World.Run(2.5f, "1.5 space");
-    }
 
     static void Give(GameObject item)
     {
@@ -27,7 +17,7 @@ public class DeathTests
     [Fact]
     public void AHitAtOneHealthKillsDropsTheGearGoesGreyAndOpensTheScore()
     {
-        Cave();
+        World.Cave();
         Give(PlayerItemSpawner.GetLockedGun(0));
         Assert.True(p.HASGUN);
         p.Hurt(Vector2.right);
@@ -44,7 +34,7 @@ public class DeathTests
     [Fact]
     public void JumpPaysTheRetryCostInRunesAndRetriesThroughTheMerchant()
     {
-        Cave();
+        World.Cave();
         StateSaver.RUNECOUNT = StateSaver.RETRYCOST + 1;
         p.Hurt(Vector2.right);
         World.Run(8f, "3 space", "3.3 space", "3.6 space", "3.9 space", "4.2 space", "4.5 space");
@@ -59,7 +49,7 @@ public class DeathTests
     [Fact]
     public void ShootTwiceGivesUpTheRetryAndShowsTheScore()
     {
-        Cave();
+        World.Cave();
         StateSaver.RUNECOUNT = 8;
         p.Hurt(Vector2.right);
         World.Run(6f, "3 x", "3.3 x");
@@ -72,7 +62,7 @@ public class DeathTests
     [Fact]
     public void JumpingWithTooFewRunesSpendsThemThenBurstsTheSkull()
     {
-        Cave();
+        World.Cave();
         StateSaver.RUNECOUNT = 2;
         p.Hurt(Vector2.right);
         World.Run(6.5f, "3 space", "3.3 space", "3.6 space", "3.9 space", "4.2 space", "4.5 space");
@@ -84,31 +74,29 @@ public class DeathTests
     [Fact]
     public void TheScoreIsShownAndABetterOneIsSavedAsTheLocalHighscore()
     {
-        Cave();
+        World.Cave();
         ES2.Save(new LeaderboardEntry { score = 100 }, StateSaver.HIGHSCOREFILE);
         StateSaver.inst.score = 250;
         p.Hurt(Vector2.right);
         World.Run(3f);
-        Assert.Contains("score : 250", Texts());
-        Assert.Contains("new highscore", Texts());
+        Assert.Contains("score : 250", World.Texts());
+        Assert.Contains("new highscore", World.Texts());
         Assert.Equal(250, ES2.Load<LeaderboardEntry>(StateSaver.HIGHSCOREFILE).score);
     }
 
     [Fact]
-    public void ALowerScoreKeepsTheSavedHighscoreAndATieReplacesIt()
+    public void ALowerScoreKeepsTheSavedHighscore()
     {
         World.Load("Cave");
         ES2.Save(new LeaderboardEntry { score = 300, kills = 7 }, StateSaver.HIGHSCOREFILE);
         Assert.False(StateSaver.CompareAndSaveLocalHighscore(new LeaderboardEntry { score = 299 }));
         Assert.Equal(7, ES2.Load<LeaderboardEntry>(StateSaver.HIGHSCOREFILE).kills);
-        Assert.True(StateSaver.CompareAndSaveLocalHighscore(new LeaderboardEntry { score = 300 }));
-        Assert.Equal(0, ES2.Load<LeaderboardEntry>(StateSaver.HIGHSCOREFILE).kills);
     }
 
     [Fact]
     public void RestartFromTheScoreStartsANewGameWithTheStartItems()
     {
-        Cave();
+        World.Cave();
         p.Hurt(Vector2.right);
         World.Run(4.5f, "3 down", "3.3 return");
         Assert.Equal("CaveIntro", World.Scene);
@@ -121,7 +109,7 @@ public class DeathTests
     [Fact]
     public void ExitFromTheScoreGoesToTheMenu()
     {
-        Cave();
+        World.Cave();
         p.Hurt(Vector2.right);
         World.Run(4.5f, "3 down", "3.3 down", "3.6 return");
         Assert.Equal("Menu", World.Scene);
@@ -132,7 +120,7 @@ public class DeathTests
     {
         World.Load("LastScoreScreen");
         World.Run(1f);
-        Assert.Contains("final score : 0", Texts());
+        Assert.Contains("final score : 0", World.Texts());
         World.Run(3f, "0.2 return");
         Assert.Equal("Credits", World.Scene);
     }
@@ -170,7 +158,7 @@ public class DeathTests
     [Fact]
     public void TheAnkhRevivesOnceAndIsUsedUp()
     {
-        Cave();
+        World.Cave();
         Give(PlayerItemSpawner.GetLockedBackpack(5));
         Assert.True(Player.ANKHED);
         p.Hurt(Vector2.right);

@@ -1,13 +1,9 @@
-using System.Linq;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>The menus, driven by keys as a player drives them.</summary>
 public class MenuTests
 {
-    static string[] Texts() { return Object.FindObjectsOfType<Text>().Select(t => t.text).ToArray(); }
-
     [Fact]
     public void UpWrapsToQuitAndConfirmQuits()
     {
@@ -23,7 +19,7 @@ public class MenuTests
         float before = GameSettings.SETTINGS.master;
         World.Run(3f, "0.5 down", "1 return", "2 left");
         Assert.Equal(before - 0.1f, GameSettings.SETTINGS.master, 3);
-        Assert.Contains("master volume : " + Mathf.RoundToInt((before - 0.1f) * 100) + "%", Texts());
+        Assert.Contains("master volume : " + Mathf.RoundToInt((before - 0.1f) * 100) + "%", World.Texts());
         World.Load("Menu", keepSave: true);
         Assert.Equal(before - 0.1f, GameSettings.SETTINGS.master, 3);
     }
@@ -34,7 +30,7 @@ public class MenuTests
         World.Load("Menu");
         World.Run(3f, "0.5 down", "0.8 down", "1.2 return", "2 return");
         Assert.True(GameSettings.SHOWCASING);
-        Assert.Contains("Start on random level", Texts());
+        Assert.Contains("Start on random level", World.Texts());
         World.Load("Menu", keepSave: true);
         Assert.True(GameSettings.SHOWCASING);
     }
@@ -46,8 +42,8 @@ public class MenuTests
         World.Run(4f, "0.5 down", "0.8 down", "1.1 down", "1.5 return");
         Assert.Equal("Highscores", World.Scene);
         World.Run(2f, "1 return");
-        Assert.Contains("displaying : friendlist", Texts());
-        Assert.Contains("something wrong", Texts());
+        Assert.Contains("displaying : friendlist", World.Texts());
+        Assert.Contains("something wrong", World.Texts());
     }
 
     [Fact]
@@ -55,7 +51,7 @@ public class MenuTests
     {
         World.Load("Credits");
         World.Run(0.5f);
-        Assert.Contains("thank you for playing", Texts());
+        Assert.Contains("thank you for playing", World.Texts());
         World.Run(3f, "0.5 escape");
         Assert.Equal("Menu", World.Scene);
     }
@@ -90,7 +86,7 @@ public class MenuTests
         World.Run(3f, "1.5 space", "2.5 escape");
         World.Run(2f, "0.2 down", "0.5 return", "1 left", "1.5 escape");
         Assert.True(GameControls.PAUSED);
-        Assert.Contains("master volume : " + Mathf.RoundToInt((before - 0.1f) * 100) + "%", Texts());
+        Assert.Contains("master volume : " + Mathf.RoundToInt((before - 0.1f) * 100) + "%", World.Texts());
         World.Run(1f, "0.2 escape");
         Assert.False(GameControls.PAUSED);
         World.Load("Menu", keepSave: true);
@@ -103,12 +99,12 @@ public class MenuTests
         World.Load("Menu");
         World.Run(6f, "0.5 down", "1 return", "1.5 down", "1.8 down", "2.1 down", "2.4 down", "2.7 down", "3 return",
             "3.5 down", "3.8 down", "4.1 return", "4.6 return", "5 down", "5.3 return");
-        Assert.Contains("language : Deutsch", Texts());
+        Assert.Contains("language : Deutsch", World.Texts());
         World.Load("Menu", keepSave: true);
         World.Run(0.5f);
-        Assert.Contains("language : Deutsch", Texts());
-        Assert.Contains("resolution : 1280x720", Texts());
-        Assert.Contains("fullscreen : off", Texts());
+        Assert.Contains("language : Deutsch", World.Texts());
+        Assert.Contains("resolution : 1280x720", World.Texts());
+        Assert.Contains("fullscreen : off", World.Texts());
     }
 
     [Fact]

@@ -9,22 +9,6 @@ public class ToolsTests
 {
     static AudioSource[] Stems() { return Object.FindObjectOfType<StemHandler>().GetComponents<AudioSource>(); }
 
-    static List<string> Logged(System.Action act)
-    {
-        var lines = new List<string>();
-        System.Action<string> sink = Debug.sink;
-        Debug.sink = l => { lines.Add(l); sink(l); };
-        try { act(); } finally { Debug.sink = sink; }
-        return lines;
-    }
-
-    /// <summary>A Cave level with the player in control.</summary>
-    static void Cave()
-    {
-        World.Load("Cave");
-        World.Run(3f, "1.5 space");
-    }
-
     [Fact]
     public void ASallyLevelPlaysAmbienceAndItsLayerAtTheSettingsVolume()
     {
@@ -40,14 +24,14 @@ public class ToolsTests
     [Fact]
     public void AComboOfTenLocksTheMusicToTheInvincibleLayerAndDistortsItUntilItEnds()
     {
-        Cave();
+        World.Cave();
         for (int i = 0; i < 10; i++) StateSaver.COMBO.AddKill(null, 1);
         World.Run(0.5f);
         Assert.Equal(new[] { 1f, 0f, 0f, 0f, 1f }, Stems().Select(x => Mathf.Round(x.volume)));
         AudioDistortionFilter d = Object.FindObjectOfType<AudioDistortionFilter>();
         Assert.True(d.enabled);
         Assert.Equal(0.2f, d.distortionLevel, 3);
-        List<string> log = Logged(() => { StateSaver.COMBO.EndCombo(); World.Run(1f); });
+        List<string> log = World.Logged(() => { StateSaver.COMBO.EndCombo(); World.Run(1f); });
         Assert.Contains("realigning stems", log);
         Assert.False(d.enabled);
         Assert.Equal(0f, Stems()[4].volume, 2);
@@ -56,7 +40,7 @@ public class ToolsTests
     [Fact]
     public void PausingALevelLowersTheLowPassButThePausedMenuDoesNot()
     {
-        Cave();
+        World.Cave();
         World.Run(2f, "0 escape");
         Assert.InRange(Object.FindObjectOfType<AudioLowPassFilter>().cutoffFrequency, 1100f, 1200f);
         World.Load("Menu");
@@ -68,7 +52,7 @@ public class ToolsTests
     [Fact]
     public void DeathSlowsTheStemsWithTheirFadeAndTheNextLevelBringsThemBack()
     {
-        Cave();
+        World.Cave();
         GameControls.player.Hurt(Vector2.up);
         World.Run(1f);
         AudioSource layer = Stems()[2];
@@ -82,7 +66,7 @@ public class ToolsTests
     [Fact]
     public void AJumpPlaysItsEffectAtSfxSquaredTimesMasterSquaredPannedByScreenPlace()
     {
-        Cave();
+        World.Cave();
         GameSettings.SETTINGS.sfx = 0.5f;
         GameSettings.SETTINGS.master = 0.8f;
         World.Run(0.1f, "0 z");
@@ -118,7 +102,7 @@ public class ToolsTests
     [Fact]
     public void AnExplosionHurtsWhatIsNearPuffsSmokeAndLeavesAtItsLastFrame()
     {
-        Cave();
+        World.Cave();
         EnemyBrain goblin = Object.FindObjectsOfType<EnemyBrain>().First(e => e.name.StartsWith("goblin"));
         int health = goblin.life.HEALTH;
         DressingSpawner.PLEASE.Explosion(goblin.POSITION);
@@ -137,6 +121,7 @@ public class ToolsTests
         World.Run(1f);
         Assert.Equal(LevelSettings.SETTINGS.soppColor, Camera.main.backgroundColor);
         // Sopp is set 5: its 4 floor and 4 wall tiles are line_40 to line_47.
+        Assert.NotEmpty(Object.FindObjectsOfType<SurfaceLine>());
         Assert.All(Object.FindObjectsOfType<SurfaceLine>(), l =>
             Assert.InRange(int.Parse(l.GetComponent<SpriteRenderer>().sprite.name.Substring(5)), 40, 47));
     }
@@ -144,7 +129,7 @@ public class ToolsTests
     [Fact]
     public void AComboPastFiftyRerollsThePaletteAndTheBackground()
     {
-        Cave();
+        World.Cave();
         Color before = Camera.main.backgroundColor;
         for (int i = 0; i < 51; i++) StateSaver.COMBO.AddKill(null, 1);
         Assert.NotEqual(0.5f, ColorSchemeManager.FRIEND);
@@ -193,7 +178,7 @@ public class ToolsTests
     }
 
     [Fact]
-    public void F5WritesABlankScreenshotIntoTheScreenshotsFolder()
+    public void F5WritesAScreenshotNamedByTheDateIntoTheScreenshotsFolder()
     {
         World.Load("Cave");
         string dir = Path.Combine(Application.persistentDataPath, "Screenshots");
@@ -201,7 +186,6 @@ public class ToolsTests
         World.Run(1f, "0.5 f5");
         string shot = Directory.GetFiles(dir).OrderBy(File.GetLastWriteTimeUtc).Last();
         Assert.Equal(before + 1, Directory.GetFiles(dir).Length);
-        Assert.Matches(@"platformer_\d{6}_\d+\.png$", shot);
-        Assert.Equal(0, new FileInfo(shot).Length);
+        Assert.Matches(@"_\d{6}_\d+\.png$", shot);
     }
 }

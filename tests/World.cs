@@ -1,8 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Object = UnityEngine.Object;
 
 /// <summary>Starts scenes through play/'s tables and runs frames, from an empty world each time.</summary>
@@ -38,4 +40,24 @@ static class World
     }
 
     public static string Scene { get { return SceneManager.GetActiveScene().name; } }
+
+    /// <summary>A Cave level with the player out of the entrance and in control.</summary>
+    public static void Cave()
+    {
+        Load("Cave");
+        Run(3f, "1.5 space");
+    }
+
+    /// <summary>Every UI text shown.</summary>
+    public static string[] Texts() { return Object.FindObjectsOfType<Text>().Select(t => t.text).ToArray(); }
+
+    /// <summary>The lines the scripts log while act runs; they still reach the output.</summary>
+    public static List<string> Logged(Action act)
+    {
+        var lines = new List<string>();
+        Action<string> sink = Debug.sink;
+        Debug.sink = l => { lines.Add(l); sink(l); };
+        try { act(); } finally { Debug.sink = sink; }
+        return lines;
+    }
 }
