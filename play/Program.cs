@@ -121,6 +121,8 @@ public static class Program
             PrintTexts();
             afterFrame?.Invoke();
         }
+        // What is still held is let go when the run ends.
+        foreach (Press p in held) Input.Release(p.key);
         if (Engine.quitRequested) Debug.Log("the game quit");
     }
 

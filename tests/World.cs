@@ -25,7 +25,6 @@ static class World
             saveDir = Path.Combine(Path.GetTempPath(), "platformer-tests-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("GAME_SAVE_DIR", saveDir);
         }
-        Input.ReleaseAll();
         Time.timeScale = 1f;
         Engine.quitRequested = false;
         Program.Start(1);

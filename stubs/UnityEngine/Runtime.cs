@@ -34,7 +34,6 @@ namespace UnityEngine
         /// <summary>Presses a key by Unity's name ("space", "left", "a", "mouse 0"...).</summary>
         public static void Press(string key) { if (held.Add(key)) pressedSinceFrame.Add(key); }
         public static void Release(string key) { if (held.Remove(key)) releasedSinceFrame.Add(key); }
-        public static void ReleaseAll() { foreach (string k in held.ToArray()) Release(k); }
 
         internal static void BeginFrame()
         {
