@@ -122,7 +122,8 @@ public static partial class Prefabs
         clothesrack.With<BackpackRack>(b => b.backpackposTrans = rackPos.transform);
 
         // GraveStone reads AnimationBrain.scon in its Awake, so AnimationBrain (from Sprite) comes first.
-        gravestone = Sprite("gravestone", "sprites").With<PhysicsObject>();
+        // Tombs and flower balls only lie about: their layer meets nothing but the level's surfaces.
+        gravestone = Sprite("gravestone", "sprites", "Ignore Raycast").With<PhysicsObject>();
         GameObject gravePos = Obj("headpos", gravestone).At(0f, 1f);
         gravestone.With<BackpackRack>(b => b.backpackposTrans = gravePos.transform).With<GraveStone>();
 
@@ -145,7 +146,7 @@ public static partial class Prefabs
         // DressingSpawner.Explosion gets the sound bank straight after spawning.
         explosion = Sprite("explosion", "sprites").With<SoundEffectsBank>().With<Explosion>();
 
-        flowerball = Sprite("flowerball", "sprites").With<LightCreator>().With<PhysicsObject>().With<FlowerBall>();
+        flowerball = Sprite("flowerball", "sprites", "Ignore Raycast").With<LightCreator>().With<PhysicsObject>().With<FlowerBall>();
         sallyball = Sprite("sallyball", "sprites").With<PhysicsObject>().With<SallyBall>();
         twinklestar = Sprite("twinklestar", "sprites").With<TwinkleStar>();
         spirit = Sprite("spirit", "sprites").With<Spirit>();

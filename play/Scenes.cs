@@ -37,12 +37,18 @@ public static partial class Scenes
     public static bool Has(string name) { return table.ContainsKey(name); }
 
     /// <summary>The project's layer collision matrix. Layer 18 has no name: the scripts put their
-    /// water probes (and popped hatches) on it, and it meets only the level's surfaces and water.</summary>
+    /// water probes (and popped hatches) on it, and it meets only water, so a trigger body passes
+    /// through rock. Pickups, and the props that only lie about (on Ignore Raycast), meet only the
+    /// level's surfaces: the scripts take them, and bop the player, by distance.</summary>
     public static void CollisionMatrix()
     {
-        int[] meets = { LayerMask.NameToLayer("Ground"), LayerMask.NameToLayer("Wall"), LayerMask.NameToLayer("Roof"), LayerMask.NameToLayer("Water") };
+        int[] surfaces = { LayerMask.NameToLayer("Ground"), LayerMask.NameToLayer("Wall"), LayerMask.NameToLayer("Roof") };
         for (int layer = 0; layer < 32; layer++)
-            Physics2D.IgnoreLayerCollision(18, layer, System.Array.IndexOf(meets, layer) < 0);
+        {
+            Physics2D.IgnoreLayerCollision(18, layer, layer != LayerMask.NameToLayer("Water"));
+            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Pickup"), layer, System.Array.IndexOf(surfaces, layer) < 0);
+            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer("Ignore Raycast"), layer, System.Array.IndexOf(surfaces, layer) < 0);
+        }
     }
 
     /// <summary>Builds the named scene's root objects; SceneManager calls it on each load.</summary>

@@ -301,4 +301,16 @@ public class PlayTests
         PlayerItemSpawner.ResetStartItems();
         Assert.Null(PlayerItemSpawner.StartGun());
     }
+
+    [Fact]
+    public void ThePlayerWalksPastTheTombsWithoutShovingThemAndTakesAHeadFromTheGround()
+    {
+        Player p = Enter("ItemRoom");
+        GraveStone[] tombs = Object.FindObjectsOfType<GraveStone>().Where(g => g.transform.position.x < 8f).ToArray();
+        float[] before = tombs.Select(g => g.transform.position.x).ToArray();
+        World.Run(1.5f, "0 right 1.5");
+        Assert.True(p.POSITION.x > 8f);
+        Assert.All(tombs.Select((g, i) => g.transform.position.x - before[i]), moved => Assert.InRange(moved, -0.1f, 0.1f));
+        Assert.True(p.HASHEAD);
+    }
 }
