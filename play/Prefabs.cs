@@ -88,7 +88,10 @@ public static partial class Prefabs
             .With<PlayerControls>()
             .With<PlatformerAnimations>()
             .With<DeathEffect>()
-            .With<ScoreScreen>();
+            .With<ScoreScreen>()
+            // Hurts the player below the level's floor until it dies; teleportToSafety stays off,
+            // as it would put the player back on its last ground unhurt.
+            .With<DieOffscreen>();
 
         // PlayerItemSpawner's slots, in the order its comments give.
         heads = new[]

@@ -313,4 +313,22 @@ public class PlayTests
         Assert.All(tombs.Select((g, i) => g.transform.position.x - before[i]), moved => Assert.InRange(moved, -0.1f, 0.1f));
         Assert.True(p.HASHEAD);
     }
+
+    [Fact]
+    public void AShovedPlayerStaysInsideTheWallAndAFallBelowTheFloorKills()
+    {
+        Player p = Enter("Cave");
+        Give<PlayerHead>(Prefabs.heads[1]);
+        Vector2 wall = Physics2D.Raycast(p.POSITION, Vector2.left, 30f, GameSettings.SETTINGS.wallmask).point;
+        p.POSITION = wall + Vector2.right * 0.25f;
+        World.Run(0.5f);
+        EnemyBrain[] goblins = { Spawn(Prefabs.goblin, 0.05f), Spawn(Prefabs.goblin, 0.05f), Spawn(Prefabs.goblin, 0.05f) };
+        World.Run(1f);
+        Assert.True(p.POSITION.x > wall.x);
+        foreach (EnemyBrain g in goblins) if (g != null) Object.Destroy(g.gameObject);
+        Assert.False(p.life.DEAD);
+        p.POSITION = new Vector2(p.POSITION.x, LevelSettings.SETTINGS.levelfloor - 3f);
+        World.Run(0.5f);
+        Assert.True(p.life.DEAD);
+    }
 }

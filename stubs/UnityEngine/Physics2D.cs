@@ -1140,6 +1140,35 @@ namespace UnityEngine
             foreach (Collider2D c in b.attached) if (c.registered && !c.destroyed) Refresh(c);
         }
 
+        /// <summary>A push from another body, held by the static and kinematic colliders in its way:
+        /// it goes no deeper into those its circles touch and stops at the first one it meets, so a
+        /// pushed body never crosses a wall.</summary>
+        static Vector2 Held(Rigidbody2D b, Vector2 delta)
+        {
+            var list = new List<Collider2D>();
+            foreach (Collider2D c in b.attached)
+            {
+                if (c.isTrigger || !Active(c) || !c.shape.circle) continue;
+                Shape s = c.shape;
+                Vector2 end = s.c + delta;
+                list.Clear();
+                stampCounter++;
+                Gather(Math.Min(s.c.x, end.x) - s.r - Offset, Math.Min(s.c.y, end.y) - s.r - Offset,
+                       Math.Max(s.c.x, end.x) + s.r + Offset, Math.Max(s.c.y, end.y) + s.r + Offset, list);
+                list.RemoveAll(o => o.isTrigger || !Active(o) || o.body == b || Dynamic(o.body) || !LayersMeet(c, o));
+                foreach (Collider2D o in list)
+                    if (Collide(s, o.shape, out Manifold m) && m.depth > 0f && Dot(delta, m.n) > 0f) delta -= m.n * Dot(delta, m.n);
+                float len = delta.magnitude;
+                if (len < 1e-6f) continue;
+                Vector2 d = delta / len;
+                float best = len;
+                foreach (Collider2D o in list)
+                    if (CircleCastShape(o.shape, s.c, s.r, d, best, true, out float t, out _, out _) && t < best) best = t;
+                delta = d * best;
+            }
+            return delta;
+        }
+
         static void SolveJoints()
         {
             joined.Clear();
@@ -1253,8 +1282,8 @@ namespace UnityEngine
             bool pushed = false;
             if (corr > 0f)
             {
-                if (ia > 0f) MoveBody(a, n * (-corr * ia / sum));
-                if (ib > 0f) MoveBody(b, n * (corr * ib / sum));
+                if (ia > 0f) MoveBody(a, b != null ? Held(a, n * (-corr * ia / sum)) : n * (-corr * ia / sum));
+                if (ib > 0f) MoveBody(b, Held(b, n * (corr * ib / sum)));
                 pushed = corr > 1e-4f;
             }
             Vector2 va = a.velocity, vb = b != null ? b.velocity : Vector2.zero;
