@@ -115,7 +115,8 @@ public static partial class Prefabs
         clothesrack.With<BackpackRack>(b => b.backpackposTrans = rackPos.transform);
 
         // GraveStone reads AnimationBrain.scon in its Awake, so AnimationBrain (from Sprite) comes first.
-        gravestone = Sprite("gravestone", "sprites").With<PhysicsObject>();
+        // Tombs and flower balls only lie about: their layer meets nothing but the level's surfaces.
+        gravestone = Sprite("gravestone", "sprites", "Ignore Raycast").With<PhysicsObject>();
         GameObject gravePos = Obj("headpos", gravestone).At(0f, 1f);
         // GraveStone turns and scales the glyph on its face, drawn in front of the stone's sprite (-1000).
         Obj("glyph", gravestone).At(0f, 0.4f).With<GlyphFace>(g => g.spriteLayer = -990);
@@ -140,7 +141,7 @@ public static partial class Prefabs
         // DressingSpawner.Explosion gets the sound bank straight after spawning.
         explosion = Sprite("explosion", "sprites").With<SoundEffectsBank>().With<Explosion>();
 
-        flowerball = Sprite("flowerball", "sprites").With<LightCreator>().With<PhysicsObject>().With<FlowerBall>();
+        flowerball = Sprite("flowerball", "sprites", "Ignore Raycast").With<LightCreator>().With<PhysicsObject>().With<FlowerBall>();
         sallyball = Sprite("sallyball", "sprites").With<PhysicsObject>().With<SallyBall>();
         twinklestar = Sprite("twinklestar", "sprites").With<TwinkleStar>();
         spirit = Sprite("spirit", "sprites").With<Spirit>();
