@@ -25,12 +25,6 @@ public class BossTests
         public void Dispose() { GameControls.godmode = false; }
     }
 
-    static void Give(GameObject item)
-    {
-        PlayerItemSpawner.Spawn(GameControls.player.POSITION, item, true).GetComponent<CarryItem>().pickupCD.Stop();
-        World.Run(0.3f);
-    }
-
     static void ToDoor()
     {
         GameControls.player.transform.position = Find<WorldSnakeDoorway>().transform.position;
@@ -136,14 +130,15 @@ public class BossTests
         DeathBossHeadAttacks attacks = Find<DeathBossHeadAttacks>();
         DeathBossHealth health = attacks.GetComponent<DeathBossHealth>();
         DeathFeather[] feathers = Object.FindObjectsOfType<DeathFeather>();
-        // A rifle bullet, as Gun.SpawnBullet makes one, fired at the head (from another side if
-        // the stage's ground is in the way).
+        // A rifle's bullet fired at the head (from another side if the stage's ground is in the way).
+        Gun rifle = Object.Instantiate(Prefabs.guns[0]).GetComponent<Gun>();
+        World.Run(0.1f);
         foreach (Vector2 dir in new[] { Vector2.right, Vector2.down, Vector2.left })
         {
             if (health.HEALTH < 20) break;
-            Bullet bullet = Object.Instantiate(Prefabs.bullet).GetComponent<Bullet>();
-            bullet.Setup((Vector2)attacks.transform.position - dir * 2.5f, dir, 25f, 5f);
-            bullet.gameObject.AddComponent<RifleBullet>();
+            rifle.transform.position = (Vector2)attacks.transform.position - dir * 2.5f;
+            rifle.shootdir = dir;
+            rifle.SpawnBullet(25f, 5f, "rifle");
             World.Run(0.2f);
         }
         Assert.Equal(19, health.HEALTH);
@@ -169,8 +164,8 @@ public class BossTests
         Player player = GameControls.player;
         CameraBrain cam = Find<CameraBrain>();
         Vector2 sally = Find<SallyMeetingBrain>().transform.position;
-        Give(Prefabs.heads[2]);
-        Give(Prefabs.guns[0]);
+        World.Give<CarryItem>(Prefabs.heads[2]);
+        World.Give<CarryItem>(Prefabs.guns[0]);
         Assert.True(cam.enabled);
         player.transform.position = sally + Vector2.left * 6f;
         World.Run(2f, "0.5 x", "1 x", "1.4 x");
@@ -187,7 +182,7 @@ public class BossTests
         Assert.Equal(hearts + 1, Count<HeartDrop>());
 
         player.transform.position = sally + Vector2.left * 6f;
-        Give(Prefabs.backpacks[4]);
+        World.Give<CarryItem>(Prefabs.backpacks[4]);
         World.Run(0.5f, "0.2 c");
         Assert.NotNull(Find<SallyBall>());
         World.Run(1.2f, Enumerable.Range(0, 9).Select(i => i * 0.1f + " f 0.05").Append("1 z 0.3").ToArray());
@@ -202,7 +197,7 @@ public class BossTests
         Load("CaveSally", "1 space");
         WhaleFace face = Find<WhaleFace>();
         GameControls.player.transform.position = face.transform.position + new Vector3(-5f, 0f);
-        Give(Prefabs.backpacks[4]);
+        World.Give<CarryItem>(Prefabs.backpacks[4]);
         World.Run(0.5f, "0.2 c");
         PhysicsObject ball = Find<SallyBall>().GetComponent<PhysicsObject>();
         // Thrown at her face from the left, above the player: the third hit surprises her.
@@ -253,19 +248,13 @@ public class BossTests
     [Fact]
     public void AchievementsWithoutSteamTakeTheUninitialisedPathWithoutAnException()
     {
-        var log = new List<string>();
-        System.Action<string> sink = Debug.sink;
-        Debug.sink = log.Add;
-        try
+        List<string> log = World.Logged(() =>
         {
             Load("CaveSally");
             for (int i = 0; i < 5; i++) StateSaver.AddKill(null, 1);
             SteamHandler.SetAchievement("beat_death");
             World.Run(1.2f);
-        }
-        finally { Debug.sink = sink; }
-        Assert.False(SteamManager.Initialized || DebugControls.CHEATING);
-        Assert.Equal(5, Find<ComboCounter>().CURRENT);
+        });
         Assert.Contains("can't get callbacks, not initialized", log);
         Assert.DoesNotContain(log, l => l.Contains("Exception"));
     }

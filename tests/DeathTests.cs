@@ -8,17 +8,11 @@ public class DeathTests
 {
     static Player p { get { return GameControls.player; } }
 
-    static void Give(GameObject item)
-    {
-        PlayerItemSpawner.Spawn(p.POSITION, item);
-        World.Run(1f);
-    }
-
     [Fact]
     public void AHitAtOneHealthKillsDropsTheGearGoesGreyAndOpensTheScore()
     {
         World.Cave();
-        Give(PlayerItemSpawner.GetLockedGun(0));
+        World.Give<CarryItem>(PlayerItemSpawner.GetLockedGun(0));
         Assert.True(p.HASGUN);
         p.Hurt(Vector2.right);
         Assert.True(p.life.DEAD);
@@ -159,7 +153,7 @@ public class DeathTests
     public void TheAnkhRevivesOnceAndIsUsedUp()
     {
         World.Cave();
-        Give(PlayerItemSpawner.GetLockedBackpack(5));
+        World.Give<CarryItem>(PlayerItemSpawner.GetLockedBackpack(5));
         Assert.True(Player.ANKHED);
         p.Hurt(Vector2.right);
         Assert.True(p.life.DEAD);

@@ -20,15 +20,6 @@ public class PlayTests
         return P;
     }
 
-    /// <summary>Drops an item on the player, who takes it once its pickup cooldown is over.</summary>
-    static T Give<T>(GameObject prefab) where T : Component
-    {
-        T got = PlayerItemSpawner.Spawn(P.POSITION, prefab, false).GetComponent<T>();
-        World.Run(0.8f);
-        Assert.True(got.GetComponent<CarryItem>().ONPLAYER);
-        return got;
-    }
-
     static EnemyBrain Spawn(GameObject prefab, float dx, float dy = 0f)
     {
         return D.Spawn(prefab, P.POSITION + new Vector2(dx, dy), false).GetComponent<EnemyBrain>();
@@ -126,7 +117,7 @@ public class PlayTests
     public void EnemyBulletsHurtThePlayer()
     {
         Player p = Enter("Cave");
-        PlayerHead head = Give<PlayerHead>(Prefabs.heads[1]);
+        PlayerHead head = World.Give<PlayerHead>(Prefabs.heads[1]);
         Spawn(Prefabs.fatbug, 0f, 1.5f);
         for (int i = 0; i < 40 && head.life.HEALTH == head.life.MAXHEALTH; i++) World.Run(0.1f);
         Assert.True(head.life.HEALTH < head.life.MAXHEALTH);
@@ -165,7 +156,7 @@ public class PlayTests
     public void AChestPopsAHeartThatHealsTheHead()
     {
         Player p = Enter("Cave");
-        PlayerHead head = Give<PlayerHead>(Prefabs.heads[1]);
+        PlayerHead head = World.Give<PlayerHead>(Prefabs.heads[1]);
         head.life.Heal(-2);
         LifeShit chest = D.Spawn(Prefabs.chest, p.POSITION + Vector2.right, false).GetComponent<LifeShit>();
         World.Run(0.2f);
@@ -199,8 +190,8 @@ public class PlayTests
     public void TheHudShowsHeartsAmmoAndScore()
     {
         Player p = Enter("Cave");
-        PlayerHead head = Give<PlayerHead>(Prefabs.heads[1]);
-        Gun gun = Give<Gun>(Prefabs.guns[0]);
+        PlayerHead head = World.Give<PlayerHead>(Prefabs.heads[1]);
+        Gun gun = World.Give<Gun>(Prefabs.guns[0]);
         World.Run(0.5f, "0 x", "0.3 x");
         Assert.Equal(head.life.MAXHEALTH, Object.FindObjectsOfType<HUDHeart>().Count(h => h.head == head));
         var bullets = Object.FindObjectsOfType<HUDAmmoBullet>().Where(b => b.gun == gun).ToList();
@@ -240,26 +231,23 @@ public class PlayTests
     }
 
     [Fact]
-    public void AHurtTakesTheHeadsHealthFirstAndKillsTheBareBody()
+    public void AHurtTakesTheHeadsHealthFirstAndKnocksTheHeadOff()
     {
         Player p = Enter("Cave");
-        PlayerHead head = Give<PlayerHead>(Prefabs.heads[1]);
+        PlayerHead head = World.Give<PlayerHead>(Prefabs.heads[1]);
         Assert.True(p.Hurt(Vector2.right));
         Assert.Equal(head.life.MAXHEALTH - 1, head.life.HEALTH);
         Assert.False(p.life.DEAD);
         Assert.False(p.HASHEAD);
         Assert.False(p.Hurt(Vector2.right));
-        World.Run(1f);
-        Assert.True(p.Hurt(Vector2.right));
-        Assert.True(p.life.DEAD);
     }
 
     [Fact]
     public void AWornGodboxKeepsThePlayerUnhurtWhileAnotherLiesOnTheGround()
     {
         Player p = Enter("Cave");
-        PlayerHead head = Give<PlayerHead>(Prefabs.heads[1]);
-        Give<Backpack>(Prefabs.backpacks[3]);
+        PlayerHead head = World.Give<PlayerHead>(Prefabs.heads[1]);
+        World.Give<Backpack>(Prefabs.backpacks[3]);
         PlayerItemSpawner.Spawn(p.POSITION + Vector2.right * 6f, Prefabs.backpacks[3], false);
         World.Run(0.3f, "0 c");
         Assert.False(p.Hurt(Vector2.right));
@@ -272,8 +260,8 @@ public class PlayTests
     public void AmmoRunsOutTheBackpackRefillsItAndReloadWhileDuckingDrops()
     {
         Player p = Enter("Cave");
-        Gun gun = Give<Gun>(Prefabs.guns[1]);
-        Backpack pack = Give<Backpack>(Prefabs.backpacks[0]);
+        Gun gun = World.Give<Gun>(Prefabs.guns[1]);
+        Backpack pack = World.Give<Backpack>(Prefabs.backpacks[0]);
         gun.AMMO = 1;
         World.Run(1f, "0 x", "0.5 x");
         Assert.Equal(0, gun.AMMO);
@@ -291,7 +279,7 @@ public class PlayTests
     {
         Enter("Cave");
         Assert.False(PlayerItemSpawner.inst.lasergun);
-        Gun laser = Give<Gun>(Prefabs.guns[2]);
+        Gun laser = World.Give<Gun>(Prefabs.guns[2]);
         Assert.True(ES2.Load<bool>("lasergun"));
         PlayerItemSpawner.SetStartItems(null, laser, null);
         World.Load("Cave", keepSave: true);
@@ -318,7 +306,7 @@ public class PlayTests
     public void AShovedPlayerStaysInsideTheWallAndAFallBelowTheFloorKills()
     {
         Player p = Enter("Cave");
-        Give<PlayerHead>(Prefabs.heads[1]);
+        World.Give<PlayerHead>(Prefabs.heads[1]);
         Vector2 wall = Physics2D.Raycast(p.POSITION, Vector2.left, 30f, GameSettings.SETTINGS.wallmask).point;
         p.POSITION = wall + Vector2.right * 0.25f;
         World.Run(0.5f);

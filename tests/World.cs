@@ -5,6 +5,7 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using Xunit;
 using Object = UnityEngine.Object;
 
 /// <summary>Starts scenes through play/'s tables and runs frames, from an empty world each time.</summary>
@@ -45,6 +46,15 @@ static class World
     {
         Load("Cave");
         Run(3f, "1.5 space");
+    }
+
+    /// <summary>Drops an item on the player, who takes it once its pickup cooldown is over.</summary>
+    public static T Give<T>(GameObject prefab) where T : Component
+    {
+        T got = PlayerItemSpawner.Spawn(GameControls.player.POSITION, prefab, false).GetComponent<T>();
+        Run(0.8f);
+        Assert.True(got.GetComponent<CarryItem>().ONPLAYER);
+        return got;
     }
 
     /// <summary>Every UI text shown.</summary>
