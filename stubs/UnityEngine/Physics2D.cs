@@ -143,8 +143,7 @@ namespace UnityEngine
         public float maxMotorTorque;
     }
 
-    /// <summary>Pins its body's anchor to the connected body's anchor (or to that world point when
-    /// there is no connected body). Bodies don't turn here, so the motor is only kept.</summary>
+    /// <summary>Only its settings are kept: no scene here holds a jointed body.</summary>
     public partial class HingeJoint2D : Behaviour
     {
         public Vector2 anchor;
@@ -152,29 +151,20 @@ namespace UnityEngine
         public Rigidbody2D connectedBody;
         public bool useMotor;
         public JointMotor2D motor;
-
-        public HingeJoint2D() { Physics2D.Register(this); }
     }
 
     public struct ContactPoint2D
     {
         internal Vector2 m_Point, m_Normal;
-        internal Collider2D m_Collider, m_OtherCollider;
         public Vector2 point { get { return m_Point; } }
         /// <summary>Points from the other collider toward the one receiving the message.</summary>
         public Vector2 normal { get { return m_Normal; } }
-        public Collider2D collider { get { return m_Collider; } }
-        public Collider2D otherCollider { get { return m_OtherCollider; } }
     }
 
     public partial class Collision2D
     {
         /// <summary>The other collider.</summary>
         public Collider2D collider { get; internal set; }
-        /// <summary>The receiver's own collider.</summary>
-        public Collider2D otherCollider { get; internal set; }
-        /// <summary>The other collider's rigidbody, if any.</summary>
-        public Rigidbody2D rigidbody { get; internal set; }
         /// <summary>The other side: its rigidbody's GameObject, or its collider's.</summary>
         public GameObject gameObject { get; internal set; }
         public ContactPoint2D[] contacts { get; internal set; }
@@ -184,13 +174,12 @@ namespace UnityEngine
     {
         internal Collider2D m_Collider;
         internal Vector2 m_Point, m_Normal;
-        internal float m_Distance, m_Fraction;
+        internal float m_Distance;
 
         public Collider2D collider { get { return m_Collider; } }
         public Vector2 point { get { return m_Point; } }
         public Vector2 normal { get { return m_Normal; } }
         public float distance { get { return m_Distance; } }
-        public float fraction { get { return m_Fraction; } }
         public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.m_Collider != null; }
@@ -371,7 +360,6 @@ namespace UnityEngine
                 hits.Add(new RaycastHit2D
                 {
                     m_Collider = c, m_Point = p, m_Normal = n, m_Distance = t,
-                    m_Fraction = distance > 0f && !float.IsInfinity(distance) ? t / distance : 0f,
                 });
             }
         }
@@ -439,7 +427,6 @@ namespace UnityEngine
         static readonly List<Collider2D> large = new List<Collider2D>();
         static readonly Dictionary<long, List<Collider2D>> grid = new Dictionary<long, List<Collider2D>>();
         static readonly List<Rigidbody2D> bodies = new List<Rigidbody2D>();
-        static readonly List<HingeJoint2D> joints = new List<HingeJoint2D>();
         static int bodyVersion, seenBodyVersion = -1, passFrame = -1, stampCounter, removedCount;
 
         internal static void Register(Collider2D c)
@@ -450,7 +437,6 @@ namespace UnityEngine
             pending.Add(c);
         }
         internal static void Register(Rigidbody2D b) { bodies.Add(b); bodyVersion++; }
-        internal static void Register(HingeJoint2D j) { joints.Add(j); }
 
         /// <summary>A collider's size, offset or path changed.</summary>
         internal static void Touch(Collider2D c)
@@ -1009,7 +995,6 @@ namespace UnityEngine
         }
 
         static readonly Dictionary<long, Pair> pairs = new Dictionary<long, Pair>();
-        static readonly HashSet<long> joined = new HashSet<long>();
         static readonly List<Message> switched = new List<Message>();   // pairs that turned trigger or back
         static int stepIndex;
 
@@ -1027,7 +1012,6 @@ namespace UnityEngine
             FullPass();
             stepIndex++;
             Integrate(dt);
-            SolveJoints();
             switched.Clear();
             SolveContacts();
             var messages = new List<Message>(switched);
@@ -1123,7 +1107,6 @@ namespace UnityEngine
                 foreach (Collider2D o in list)
                 {
                     if (o.isTrigger || !Active(o) || o.body == b || Dynamic(o.body) || !LayersMeet(c, o)) continue;
-                    if (o.body != null && joined.Contains(PairKey(b, o.body))) continue;
                     if (CircleCastShape(o.shape, s.c, s.r, d, best, true, out float t, out _, out _) && t < best)
                     {
                         best = t;
@@ -1169,52 +1152,6 @@ namespace UnityEngine
             return delta;
         }
 
-        static void SolveJoints()
-        {
-            joined.Clear();
-            if (joints.Count == 0) return;
-            var live = new List<(HingeJoint2D joint, Rigidbody2D body)>();
-            foreach (HingeJoint2D j in joints)
-            {
-                if (j.destroyed || !j.enabled || j.gameObject == null || !j.gameObject.live) continue;
-                Rigidbody2D a = j.gameObject.GetComponent<Rigidbody2D>();
-                if (a == null) continue;
-                live.Add((j, a));
-                if (j.connectedBody != null) joined.Add(PairKey(a, j.connectedBody));
-            }
-            for (int iter = 0; iter < 10; iter++)
-                foreach (var (j, a) in live)
-                {
-                    Rigidbody2D b = j.connectedBody != null && j.connectedBody.gameObject.live ? j.connectedBody : null;
-                    float ia = a.inverseMass, ib = b != null ? b.inverseMass : 0f, sum = ia + ib;
-                    if (sum <= 0f) continue;
-                    Vector2 pin = b != null ? (Vector2)b.transform.TransformPoint(j.connectedAnchor) : j.connectedAnchor;
-                    Vector2 centre = a.transform.position;
-                    Vector2 wa = a.transform.TransformPoint(j.anchor);
-                    Vector2 arm = wa - centre, toPin = pin - centre, rod = Vector2.zero;
-                    float armLength = arm.magnitude, pinDistance = toPin.magnitude;
-                    if (a.constraints != RigidbodyConstraints2D.FreezeRotation && armLength > 1e-6f && pinDistance > 1e-6f)
-                    {
-                        // The body turns about its centre so its anchor faces the pin: a pendulum.
-                        float turn = (Mathf.Atan2(toPin.y, toPin.x) - Mathf.Atan2(arm.y, arm.x)) * Mathf.Rad2Deg;
-                        a.transform.rotation = Quaternion.Euler(0f, 0f, turn) * a.transform.rotation;
-                        rod = toPin / pinDistance;
-                        wa = centre + rod * armLength;
-                    }
-                    Vector2 d = pin - wa;
-                    if (d.sqrMagnitude > 1e-12f)
-                    {
-                        if (ia > 0f) SetPosition(a, centre + d * (ia / sum));
-                        if (ib > 0f) SetPosition(b, (Vector2)b.transform.position - d * (ib / sum));
-                    }
-                    Vector2 rel = (b != null ? b.velocity : Vector2.zero) - a.velocity;
-                    if (rod != Vector2.zero) rel = rod * Dot(rel, rod);   // swinging across the rod stays free
-                    a.velocity += rel * (ia / sum);
-                    if (b != null) b.velocity -= rel * (ib / sum);
-                }
-            RefreshMoving();
-        }
-
         static void SolveContacts()
         {
             var candidates = new List<Collider2D>();
@@ -1237,7 +1174,6 @@ namespace UnityEngine
                         bool trigger = a.isTrigger || b.isTrigger;
                         if (trigger && iter > 0) continue;
                         if (!trigger && !Dynamic(a.body) && !Dynamic(bb)) continue;
-                        if (!trigger && bb != null && joined.Contains(PairKey(a.body, bb))) continue;
                         if (!Collide(a.shape, b.shape, out Manifold m)) continue;
                         if (trigger && m.depth <= 0f) continue;
                         Record(a, b, trigger, m);
@@ -1326,14 +1262,10 @@ namespace UnityEngine
                     {
                         m_Point = i == 0 ? msg.m.p0 : msg.m.p1,
                         m_Normal = -msg.m.n,   // from the other collider toward self
-                        m_Collider = msg.other,
-                        m_OtherCollider = msg.self,
                     };
                 arg = new Collision2D
                 {
                     collider = msg.other,
-                    otherCollider = msg.self,
-                    rigidbody = ob,
                     gameObject = ob != null ? ob.gameObject : msg.other.gameObject,
                     contacts = contacts,
                 };
@@ -1374,7 +1306,6 @@ namespace UnityEngine
                 bodies.Remove(rb);
                 bodyVersion++;
             }
-            else if (c is HingeJoint2D hj) joints.Remove(hj);
         }
     }
 }
