@@ -260,11 +260,15 @@ public static partial class Scenes
         StoryGenerator().With<DevLevel>();
     }
 
-    /// <summary>Hellven is always under water; its water body is read only when it is not.</summary>
+    /// <summary>Hellven is always under water: one water trigger covers the level (its rooms reach
+    /// from x -1 to 61 and y -1 to 59 over 300 seeds), with room to spare. Its colour is a free choice.</summary>
     static void HellvenScene()
     {
         Level(LevelSettings.TileSet.Hellven);
-        StoryGenerator().With<Hellven>();
+        WaterBody water = Obj("water").At(30f, 30f).Tagged("Water").OnLayer("Water").With<SpriteRenderer>()
+            .With<BoxCollider2D>(b => { b.isTrigger = true; b.size = new Vector2(80f, 80f); })
+            .With<WaterBody>(w => w.color = new Color(0.1f, 0.3f, 0.6f)).Get<WaterBody>();
+        StoryGenerator().With<Hellven>(h => h.water = water);
     }
 
     /// <summary>Below the waterline the player swims; its height is a free choice.</summary>

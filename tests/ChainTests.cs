@@ -115,4 +115,15 @@ public class ChainTests
         World.Run(6f);
         Assert.Equal("RobotLandsIntro", World.Scene);
     }
+
+    [Fact]
+    public void HellvenIsUnderWaterSoThePlayerSwimsAndJumpsLow()
+    {
+        World.Load("Hellven");
+        World.Run(2f, "1 space");
+        Assert.True(GameControls.player.plat.swimming.INWATER);
+        float y = GameControls.player.transform.position.y;
+        World.Run(0.35f, "0 z 0.4");
+        Assert.InRange(GameControls.player.transform.position.y - y, 0.3f, 1.4f);
+    }
 }
