@@ -125,37 +125,47 @@ public static partial class Scenes
     // ---- the fart world: its levels start from editor tiles laid in the scene; the scripts give
     // only where the doors and the merchant stand, so the layouts are a free choice ----
 
-    /// <summary>A ground of 43 tiles with a bump; the doors stand on it at either end.</summary>
+    /// <summary>A ground of 43 tiles with a bump, walled at both ends; the doors stand at either end,
+    /// the start on the walker's first block and the exit on the ground's top (row 1).</summary>
     static void FartWorldIntroScene()
     {
         Level(LevelSettings.TileSet.Poop);
         GameObject tiles = Obj("Tiles");
         TileRow(tiles, -2, 40, 0);
         TileRow(tiles, 12, 16, 1);
+        TileColumn(tiles, -2, 1, 6);
+        TileColumn(tiles, 40, 1, 6);
         Marker(tiles, 1, 2, start: true);
-        Marker(tiles, 38, 2, start: false);
+        Marker(tiles, 38, 1, start: false);
         Generator(inverse: true).With<LevelGenHelper>().With<FartWorldIntro>();
     }
 
-    /// <summary>A long ground under FartWorld's own rows of blocks (x -4..58, y 8..21) and islands.</summary>
+    /// <summary>A long ground among FartWorld's own rows of blocks (x -4..63, y 8..22) and islands
+    /// (x 14..46, y 4..36), walled at both ends above the blocks. FartWorld raises the camera's
+    /// floor 13 above the lowest cell, and the player's physics stop off screen, so the ground is
+    /// 12 rows thick: its top (y 12) is in view and the islands at y 14 float over it.</summary>
     static void FartWorldScene()
     {
         Level(LevelSettings.TileSet.Poop);
         GameObject tiles = Obj("Tiles");
-        TileRow(tiles, -12, 62, 0);
-        Marker(tiles, -8, 2, start: true);
-        Marker(tiles, 58, 2, start: false);
+        for (int y = 0; y < 12; y++) TileRow(tiles, -12, 62, y);
+        TileColumn(tiles, -12, 12, 26);
+        TileColumn(tiles, 62, 12, 26);
+        Marker(tiles, -8, 13, start: true);
+        Marker(tiles, 58, 12, start: false);
         Generator(inverse: true).With<LevelGenHelper>().With<FartWorld>();
     }
 
-    /// <summary>A ground with room at (20, 2) to (31, 2) for the merchant's tables.</summary>
+    /// <summary>A ground with room at (20, 2) to (31, 2) for the merchant's tables, walled at both ends.</summary>
     static void FartWorldCorridorScene()
     {
         Level(LevelSettings.TileSet.Poop);
         GameObject tiles = Obj("Tiles");
         TileRow(tiles, -2, 44, 0);
+        TileColumn(tiles, -2, 1, 6);
+        TileColumn(tiles, 44, 1, 6);
         Marker(tiles, 2, 2, start: true);
-        Marker(tiles, 42, 2, start: false);
+        Marker(tiles, 42, 1, start: false);
         Generator(inverse: true).With<LevelGenHelper>().With<FartWorldCorridor>();
     }
 
@@ -166,7 +176,15 @@ public static partial class Scenes
         for (int x = x0; x <= x1; x++) Obj("tile", tiles).At(x, y).With<SpriteRenderer>().With<EditorTile>();
     }
 
-    /// <summary>A start or end tile: a place for a door, not a step.</summary>
+    /// <summary>Editor tiles at x from row y0 to row y1: a wall that closes a layout's end. A tile
+    /// at (x, y) makes solid ground from x to x + 2 and y - 1 to y + 1.</summary>
+    static void TileColumn(GameObject tiles, int x, int y0, int y1)
+    {
+        for (int y = y0; y <= y1; y++) TileRow(tiles, x, x, y);
+    }
+
+    /// <summary>A start or end tile: a place for a door, not a step. The snake stands where the
+    /// player walks: an end door on the ground's top row swallows a player walking into it.</summary>
     static void Marker(GameObject tiles, int x, int y, bool start)
     {
         Obj(start ? "start" : "end", tiles).At(x, y).With<SpriteRenderer>()

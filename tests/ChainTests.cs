@@ -126,4 +126,13 @@ public class ChainTests
         World.Run(0.35f, "0 z 0.4");
         Assert.InRange(GameControls.player.transform.position.y - y, 0.3f, 1.4f);
     }
+
+    [Fact]
+    public void AWalkRightThroughFartWorldIntroIsSwallowedByItsDoor()
+    {
+        World.Load("FartWorldIntro");
+        World.Run(20f, "1 space", "2 right 18", "3.5 z 0.4", "8 z 0.3");
+        // With no level chain the door leads on to DeadLand.
+        Assert.Equal("DeadLand", World.Scene);
+    }
 }
