@@ -94,9 +94,9 @@ public class ChainTests
     public void NewGameFromTheMenuLoadsTheFirstLevelWithThePlayer()
     {
         World.Load("Menu");
-        string first = PlayerItemSpawner.inst.skullhead ? "DeadLand" : "IntroSally";
         World.Run(3f, "1 return");
-        Assert.Equal(first, World.Scene);
+        // A fresh save has the skull head (PlayerItemSpawner's default), so the game starts in DeadLand.
+        Assert.Equal("DeadLand", World.Scene);
         Assert.True(GameControls.player != null);
     }
 
