@@ -1123,12 +1123,14 @@ namespace UnityEngine
             foreach (Collider2D c in b.attached) if (c.registered && !c.destroyed) Refresh(c);
         }
 
+        static readonly List<Collider2D> heldBuffer = new List<Collider2D>();
+
         /// <summary>A push from another body, held by the static and kinematic colliders in its way:
         /// it goes no deeper into those its circles touch and stops at the first one it meets, so a
         /// pushed body never crosses a wall.</summary>
         static Vector2 Held(Rigidbody2D b, Vector2 delta)
         {
-            var list = new List<Collider2D>();
+            List<Collider2D> list = heldBuffer;
             foreach (Collider2D c in b.attached)
             {
                 if (c.isTrigger || !Active(c) || !c.shape.circle) continue;
