@@ -319,4 +319,26 @@ public class PlayTests
         World.Run(0.5f);
         Assert.True(p.life.DEAD);
     }
+
+    [Fact]
+    public void AFlyBouncingBetweenThePlayerAndAWallGainsNoSpeed()
+    {
+        Player p = Enter("Cave");
+        Vector2 wall = Physics2D.Raycast(p.POSITION, Vector2.left, 30f, GameSettings.SETTINGS.wallmask).point;
+        p.POSITION = wall + Vector2.right * 1f;
+        PhysicsObject fly = D.SpawnCritter(wall + Vector2.right * 0.5f, CritterBehaviour.CritterType.Fly).GetComponent<PhysicsObject>();
+        // With the player near, SwarmingBehaviour lifts off: no weight, and bounciness 1.5.
+        World.Run(0.5f);
+        Assert.Equal(0f, fly.weight);
+        fly.POSITION = wall + Vector2.right * 0.5f;
+        fly.VELOCITY = Vector2.left * 4f;
+        float fastest = 0f;
+        for (int i = 0; i < 30; i++)
+        {
+            World.Run(1f / 60f);
+            fastest = Mathf.Max(fastest, fly.VELOCITY.magnitude);
+        }
+        Assert.InRange(fastest, 0f, 4f);
+        Assert.True(p.POSITION.x > wall.x);
+    }
 }

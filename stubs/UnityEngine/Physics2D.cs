@@ -1209,7 +1209,8 @@ namespace UnityEngine
         static float Bounce(Collider2D c) { return c.sharedMaterial != null ? c.sharedMaterial.bounciness : 0f; }
 
         /// <summary>Pushes the dynamic bodies apart along the normal (by inverse mass), removes the
-        /// approaching speed (bouncing back by the larger bounciness), and applies friction.</summary>
+        /// approaching speed (bouncing back by the larger bounciness, at most 1, so no bounce gives
+        /// back more speed than came in), and applies friction.</summary>
         static bool Resolve(Collider2D ca, Collider2D cb, Rigidbody2D b, Manifold m)
         {
             Rigidbody2D a = ca.body;
@@ -1228,7 +1229,7 @@ namespace UnityEngine
             Vector2 rel = vb - va;
             float vn = Dot(rel, n);
             if (vn >= 0f) return pushed;
-            float e = -vn > BounceThreshold ? Math.Max(Bounce(ca), Bounce(cb)) : 0f;
+            float e = -vn > BounceThreshold ? Math.Min(1f, Math.Max(Bounce(ca), Bounce(cb))) : 0f;
             float jn = -vn / sum;
             va -= n * (jn * (1f + e) * ia);
             vb += n * (jn * (1f + e) * ib);
