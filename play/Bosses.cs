@@ -138,6 +138,8 @@ public static partial class Scenes
     {
         Level(LevelSettings.TileSet.Downs);
         BossArena().With<LevelGenHelper>().With<DownWorldBoss>();
+        // The worm boss's ambience follows the snake nearest the player until all are destroyed.
+        Obj("SnakeBossAmbience").With<SnakeBossAmbience>();
         // Three snakes ("several", as ChaserSnake's spreading says) off screen behind the start;
         // count and places are free choices.
         ChaserSnakeObject(-16f, 8f);

@@ -191,6 +191,8 @@ public static class Program
         if (CutsceneManager.CUTSCENE) l.Add("cutscene playing");
         if (!PlayerControls.allowInput) l.Add("input off");
         if (!GameSettings.SHOWHUD) l.Add("hud off");
+        if (UnityEngine.Object.FindObjectOfType<InputPrompt>() != null && InputPrompt.SHOWING)
+            l.Add("prompt " + (InputPrompt.SHOOTSHOWING ? "X" : InputPrompt.RELOADSHOWING ? "B" : "A"));
         if (StateSaver.inst != null)
             l.Add("kills " + StateSaver.inst.killcount + ", combo " + StateSaver.COMBO.CURRENT + ", runes " + StateSaver.RUNECOUNT + ", score " + StateSaver.SCORE_INT);
         var hud = new List<string>();
@@ -243,7 +245,7 @@ public static class Program
 
     /// <summary>What is only state: the stems' volumes and the listener's filters, the effect each
     /// sound source last played, the particles playing (the pool's and ParticleBank's), the camera,
-    /// the logos and the level's surfaces.</summary>
+    /// the logos, the icon grid's icons and the level's surfaces.</summary>
     static void OnlyState(List<string> lines)
     {
         StemHandler music = UnityEngine.Object.FindObjectOfType<StemHandler>();
@@ -271,6 +273,8 @@ public static class Program
         var logos = UnityEngine.Object.FindObjectsOfType<LogoContainer>();
         if (logos.Length > 0)
             lines.Add("logos: " + string.Join(", ", logos.Select(l => l.name + " at (" + F(l.x) + ", " + F(l.y) + ") scale " + F(l.transform.localScale.x))));
+        IconGrid grid = UnityEngine.Object.FindObjectOfType<IconGrid>();
+        if (grid != null) lines.Add("icon grid: " + grid.GetComponentsInChildren<FlickeringColor>().Length + " icons");
         var surfaces = UnityEngine.Object.FindObjectsOfType<SurfaceBrain>();
         if (surfaces.Length > 0)
             lines.Add("surfaces: " + surfaces.Count(s => s.ISGROUND) + " ground, " + surfaces.Count(s => s.ISWALL) + " wall");

@@ -200,6 +200,9 @@ public static partial class Scenes
         State(spawnPlayer: false);
         Obj("MainMenuScreen").With<MainMenuScreen>();
         Logo(0.5f, 0.3f);
+        // The title backdrop. Its size is a free choice: 20 by 13 cells of 1.5 units cover the
+        // menu camera's view (CAM's size 7.9, about 28 by 16 units at 16:9).
+        Obj("IconGrid").With<IconGrid>(g => { g.width = 10; g.height = 6; });
 
         GameObject canvas = Canvas();
         GameObject main = Page(canvas, "MainMenu", true).With<MenuFunctions>().With<MainMenuStuff>();

@@ -309,11 +309,12 @@ public static partial class Scenes
     }
 
     /// <summary>The tutorial spreads the skull head, the rifle and the backpack that lie in the scene,
-    /// so the generator spawns no loot of its own.</summary>
+    /// so the generator spawns no loot of its own; its input tips prompt the first shot and reload.</summary>
     static void TutorialLevelScene()
     {
         Level();
         StoryGenerator().With<TutorialLevel>().Get<WalkerGenerator>().spawnLoot = false;
+        Obj("TutorialInputTips").With<TutorialInputTips>();
         Object.Instantiate(Prefabs.heads[1], new Vector3(2f, 2f), Quaternion.identity);
         Object.Instantiate(Prefabs.guns[0], new Vector3(2f, 2f), Quaternion.identity);
         Object.Instantiate(Prefabs.backpacks[0], new Vector3(2f, 2f), Quaternion.identity);

@@ -123,6 +123,24 @@ public class BossTests
     }
 
     [Fact]
+    public void TheWormAmbiencePlaysAtTheNearestSnakeLouderWithinTenUnitsAndEndsWithTheSnakes()
+    {
+        Load("DownWorldBoss", "1 space");
+        SnakeBossAmbience ambience = Find<SnakeBossAmbience>();
+        AudioSource amb = Object.FindObjectsOfType<SFX>().Select(s => s.SOURCE).Single(s => s.clip != null && s.clip.name == "amb_down");
+        Assert.True(amb.isPlaying && amb.loop);
+        float far = amb.volume;
+        ChaserSnake[] snakes = Object.FindObjectsOfType<ChaserSnake>();
+        GameControls.player.transform.position = snakes[0].transform.position + Vector3.right * 5f;
+        World.Run(0.05f);
+        Assert.True(amb.volume > far);
+        foreach (ChaserSnake snake in snakes) Object.Destroy(snake.gameObject);
+        World.Run(0.1f);
+        Assert.True(ambience == null);
+        Assert.False(amb.isPlaying && amb.clip.name == "amb_down", "the ambience stopped");
+    }
+
+    [Fact]
     public void DeathAttacksOnItsTimerWithThreeFeathersAndDiesOfBulletsAndExplosions()
     {
         using var god = new Godmode();

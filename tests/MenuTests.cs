@@ -116,4 +116,15 @@ public class MenuTests
         Assert.Equal(LanguageCode.ES, Language.CurrentLanguage());
         Language.SwitchLanguage(LanguageCode.EN);
     }
+
+    [Fact]
+    public void TheTitleGridFillsEveryCellWithAnIconAfterItsWait()
+    {
+        World.Load("Menu");
+        IconGrid grid = Object.FindObjectOfType<IconGrid>();
+        World.Run(1f);
+        Assert.Empty(grid.GetComponentsInChildren<FlickeringColor>());
+        World.Run(6f);
+        Assert.Equal((2 * grid.height + 1) * 2 * grid.width, grid.GetComponentsInChildren<FlickeringColor>().Length);
+    }
 }

@@ -275,6 +275,19 @@ public class PlayTests
     }
 
     [Fact]
+    public void TheTutorialPromptsAShotOnceAGunIsHeldThenAReloadWhileTheGunIsNotFull()
+    {
+        Enter("TutorialLevel");
+        Assert.False(InputPrompt.SHOWING);
+        World.Give<Gun>(Prefabs.guns[0]);
+        Assert.True(GameControls.ShootPromptIsShown());
+        World.Run(0.5f, "0 x");
+        Assert.False(InputPrompt.SHOWING);
+        World.Give<Backpack>(Prefabs.backpacks[0]);
+        Assert.True(GameControls.ReloadPromptIsShown());
+    }
+
+    [Fact]
     public void TheFirstPickupUnlocksAndSavesAnItemAndStartItemsAreKept()
     {
         Enter("Cave");
