@@ -96,9 +96,8 @@ public class BallerBot : MonoBehaviour {
 		if (phys.GROUNDED) {
 			RaycastHit2D r = Physics2D.Raycast(enemy.BODYCENTER, new Vector2(dirToPlayer, 0f), phys.COLLIDER.radius+0.2f, (int)GameSettings.SETTINGS.wallmask);
 			if (r) {
-				// The jump height scales with speed, and moving left gives a negative value, which
-				// pushes it downward.
-				Jump(movespeed*1.5f);
+				// The jump height scales with speed in either direction.
+				Jump(Mathf.Abs(movespeed)*1.5f);
 			}
 		}
 	}
