@@ -38,8 +38,7 @@ public class BigBossHitbox : MonoBehaviour
         TryInvoke(OnExplosionHit, e.gameObject);
     }
     /// <summary>
-    /// Contact starts on trigger enter but ends on collision exit, so the lost-contact events fire
-    /// only while the collider is solid.
+    /// Contact starts on trigger enter and ends on trigger exit or collision exit.
     /// </summary>
     private void OnTriggerEnter2D(Collider2D c)
     {
@@ -50,6 +49,17 @@ public class BigBossHitbox : MonoBehaviour
         else if (c.gameObject.CompareTag("Enemy"))
         {
             TryInvoke(OnEnemyContact, c.gameObject);
+        }
+    }
+    private void OnTriggerExit2D(Collider2D c)
+    {
+        if (c.gameObject.CompareTag("Player"))
+        {
+            TryInvoke(OnPlayerLostContact, gameObject);
+        }
+        else if (c.gameObject.CompareTag("Enemy"))
+        {
+            TryInvoke(OnEnemyLostContact, c.gameObject);
         }
     }
     private void OnCollisionExit2D(Collision2D c)
