@@ -51,6 +51,10 @@ public class Brthng : MonoBehaviour
         // increasing.
         sine = UnityEngine.Random.Range(-9999f, -8888f);
         anim = GetComponent<AnimBrain>();
+        if (transform.parent != null)
+        {
+            draggingpos = (Vector2)transform.parent.position;
+        }
     }
 
     public void HandleBrthng()

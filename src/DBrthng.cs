@@ -30,6 +30,9 @@ public class DBrthng : MonoBehaviour {
 		// A large random phase keeps separate parts from breathing in sync.
 		sine = Random.Range(-9999f, -8888f);
 		anim = GetComponent<DAnimBrain>();
+		if(transform.parent != null){
+			draggingpos = transform.parent.position;
+		}
 	}
 
 	void Update()
