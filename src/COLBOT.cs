@@ -16,7 +16,7 @@ public class COLBOT : MonoBehaviour {
 		// A poop head or the poop tile set forces a fixed brownish hue and a darker tone, unless
 		// the level is black and white.
 		if(GameControls.player!=null&&GameControls.player.HASHEAD&&GameControls.player.head.mType==PlayerHead.HeadType.shit||LevelSettings.SETTINGS!=null&&LevelSettings.SETTINGS.tileSet==LevelSettings.TileSet.Poop){
-			if(!LevelSettings.SETTINGS.blackAndWhite){
+			if(LevelSettings.SETTINGS==null||!LevelSettings.SETTINGS.blackAndWhite){
 				color = 0.075f;
 				saturation*=0.72f;
 				exposure*=0.43f;
