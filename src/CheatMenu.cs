@@ -64,8 +64,11 @@ public class CheatMenu : MonoBehaviour {
         {
             gamescombutton.SetText(mytext);
         }
-        // unlockbutton and levelpoolbutton are used here without the null checks done in Start.
-        unlockbutton.SetText("Unlock all gear (only works in normal game mode)");
+        // unlockbutton and levelpoolbutton are null-checked here as in Start.
+        if (unlockbutton != null)
+        {
+            unlockbutton.SetText("Unlock all gear (only works in normal game mode)");
+        }
 
         string text = "Cave";
         if (GameSettings.SETTINGS.showcaselevels >= 2)
@@ -82,11 +85,11 @@ public class CheatMenu : MonoBehaviour {
         }
 
 
-        if (GameSettings.SHOWCASING)
+        if (levelpoolbutton != null && GameSettings.SHOWCASING)
         {
             levelpoolbutton.SetText("Levels pool: " +text);
         }
-        else
+        else if (levelpoolbutton != null)
         {
             levelpoolbutton.SetText("Normal gamemode");
         }
