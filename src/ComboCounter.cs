@@ -43,7 +43,7 @@ public class ComboCounter : MonoBehaviour {
 	public void AddKill (GameObject caller, int points) {
 		
 		// Every kill restarts the combo window.
-		cooldown.Reset(-1f);
+		cooldown.Reset(5f);
 		counter ++;
 		// From kill 51 on, each kill plays a tier sound and rerolls the color theme.
 		if (TIER > 10) {

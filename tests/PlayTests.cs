@@ -139,6 +139,9 @@ public class PlayTests
         Assert.Equal(1, StateSaver.RUNECOUNT);
         Kill(Prefabs.goblin);
         Assert.True(StateSaver.SCORE_INT > 0);
+        // A kill keeps the combo for 5 s, also after the level start reset its timer to 3 s.
+        World.Run(4f);
+        Assert.NotEqual(0, StateSaver.COMBO.CURRENT);
         World.Run(5f);
         Assert.Equal(0, StateSaver.COMBO.CURRENT);
     }
