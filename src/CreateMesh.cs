@@ -134,8 +134,8 @@ public class Triangulator{
 				triangles.Add(i2);
 				triangles.Add(i3);
 				indices.RemoveAt((i+1)%indices.Count);
-				// i is set to 0 and then incremented, so the next scan begins at the second index.
-				i = 0;
+				// i is set to -1 and then incremented, so the next scan begins at the first index.
+				i = -1;
 			}
 		}
 
