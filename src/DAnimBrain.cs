@@ -35,6 +35,7 @@ public class DAnimBrain : MonoBehaviour {
     DBrthng brthng;
     DSrtOrdr srtOrdr;
     DAnimContainer container;
+    Vector2 anchorShift;
 
     public Vector2 LOCPOS
     {
@@ -150,7 +151,7 @@ public class DAnimBrain : MonoBehaviour {
     {
         wbbl.HandleWobble();
 
-        Vector2 p = POSITION;
+        Vector2 p = POSITION + anchorShift;
         float r = rttn.ROTATION;
 
 
@@ -193,7 +194,8 @@ public class DAnimBrain : MonoBehaviour {
 
         Vector2 anchorpos = rttn.ROTPOS;
         // Shifts the part so it appears to scale around its anchor point instead of its centre.
-        transform.localPosition = p + anchorpos - anchorpos * wbbl.SCALE.magnitude;
+        anchorShift = anchorpos * wbbl.SCALE.magnitude;
+        transform.localPosition = p + anchorpos - anchorShift;
 
         foreach(DAnimBrain a in children)
         {
