@@ -116,7 +116,7 @@ public class DRttn : MonoBehaviour {
 
 		p = dir;
 
-		rotation = Mathf.Atan2(p.y, p.x);
+		rotation = Mathf.Atan2(p.y, p.x) * Mathf.Rad2Deg - 90;
 	}
 
 	public void SetRotation(float r)
