@@ -168,23 +168,23 @@ public class DeathBossCarcass : MonoBehaviour
         deathPos = GameControls.player.POSITION;
         float edgedist = 3f;
         RaycastHit2D rc = Physics2D.Raycast(deathPos, Vector2.up, 100, GameSettings.SETTINGS.roofmask);
-        // A miss gives distance 0, which also passes this check.
-        if (rc.distance < edgedist)
+        // A miss gives distance 0, so only rays that hit a collider are used.
+        if (rc.collider != null && rc.distance < edgedist)
         {
             deathPos = rc.point + Vector2.down * edgedist;
         }
         rc = Physics2D.Raycast(deathPos, Vector2.down, 100, GameSettings.SETTINGS.groundmask);
-        if (rc.distance < edgedist)
+        if (rc.collider != null && rc.distance < edgedist)
         {
             deathPos = rc.point + Vector2.up * edgedist;
         }
         rc = Physics2D.Raycast(deathPos, Vector2.right, 100, GameSettings.SETTINGS.wallmask);
-        if (rc.distance < edgedist)
+        if (rc.collider != null && rc.distance < edgedist)
         {
             deathPos = rc.point + Vector2.left * edgedist;
         }
         rc = Physics2D.Raycast(deathPos, Vector2.left, 100, GameSettings.SETTINGS.wallmask);
-        if (rc.distance < edgedist)
+        if (rc.collider != null && rc.distance < edgedist)
         {
             deathPos = rc.point + Vector2.right * edgedist;
         }
