@@ -34,10 +34,11 @@ public class DeathBossLevel : MonoBehaviour {
 				//Tile in
 				lc.Step(0, Random.Range(-5,2));
 				lc.Room(Random.Range(2,4), Random.Range(10,20));
-				// Increments i so the next check compares against 1, making the two branches
-				// exclusive for a given t.
-				i++;
-			}if(t == i){
+			}
+			// Increments i so the next check compares against 1, making the two branches
+			// exclusive for a given t.
+			i++;
+			if(t == i){
 				lc.Climb(Random.Range(3,6));
 			}
 			i++;
