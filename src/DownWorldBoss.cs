@@ -168,9 +168,8 @@ public class DownWorldBoss : MonoBehaviour {
 			}
 		}
 		if(!climbing) {
-			// Uses the same y test as hitBottom in the same frame, so this up offset immediately
-			// replaces the right offset set above.
-			if(GameControls.player.POSITION.y < bottom) {
+			// Once past the bottom, reaching the rise switches the camera to the up offset.
+			if(hitBottom && GameControls.player.POSITION.x > rise) {
 				cb.cameraOffset = Vector3.up * 3f;
 				climbing = true;
 			}
