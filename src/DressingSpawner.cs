@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -64,8 +65,6 @@ public class DressingSpawner : MonoBehaviour
     public GameObject merchant;
     public GameObject sellaltar;
 
-    private GameObject miniPre;
-
     public static DressingSpawner PLEASE;
 
     void Awake()
@@ -112,21 +111,18 @@ public class DressingSpawner : MonoBehaviour
         return Instantiate(prefab, (Vector3)position, Quaternion.identity) as GameObject;
     }
 
-    void MiniSpawn()
-    {
-        Spawn(miniPre, miniPre.transform.position, false);
-    }
-
     /// <summary>
-    /// Only one pending prefab is remembered: a second call before the first Invoke fires replaces
-    /// it, and both invokes then spawn the newer prefab. The position is written onto the prefab
-    /// asset's own transform.
+    /// Each call keeps its own prefab and position, so overlapping calls spawn independently.
     /// </summary>
     public void DelayedSpawn(GameObject prefab, Vector2 pos, float time)
     {
-        miniPre = prefab;
-        miniPre.transform.position = pos;
-        Invoke("MiniSpawn", time);
+        StartCoroutine(DelayedSpawnRoutine(prefab, pos, time));
+    }
+
+    private IEnumerator DelayedSpawnRoutine(GameObject prefab, Vector2 pos, float time)
+    {
+        yield return new WaitForSeconds(time);
+        Spawn(prefab, pos, false);
     }
 
     public void Explosion(Vector2 pos)

@@ -112,6 +112,20 @@ public class ToolsTests
         Assert.Contains(Object.FindObjectsOfType<SFX>(), s => s.SOURCE.clip != null && s.SOURCE.clip.name == "sfx_wu perc");
         World.Run(1f);
         Assert.Empty(Object.FindObjectsOfType<Explosion>());
+
+        // Two blasts 0.05 s apart each go off three times in their own place.
+        Vector2 a = goblin.POSITION + Vector2.left * 8f, b = goblin.POSITION + Vector2.right * 8f;
+        DressingSpawner.PLEASE.Explosion(a);
+        World.Run(0.05f);
+        DressingSpawner.PLEASE.Explosion(b);
+        HashSet<Explosion> booms = new HashSet<Explosion>();
+        for (int i = 0; i < 20; i++)
+        {
+            World.Run(1f / 60f);
+            booms.UnionWith(Object.FindObjectsOfType<Explosion>());
+        }
+        Assert.Equal(3, booms.Count(x => ((Vector2)x.transform.position - a).magnitude < 1f));
+        Assert.Equal(3, booms.Count(x => ((Vector2)x.transform.position - b).magnitude < 1f));
     }
 
     [Fact]
