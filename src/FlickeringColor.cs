@@ -159,7 +159,7 @@ public class FlickeringColor : MonoBehaviour
 	
 	public Color GenColor(int index = 0)
 	{
-		float s = sat, e = exp, a = 1;
+		float s = sat, e = exp, a = alpha;
 		
 		if (myColor == GameColors.BLACK)
 		{
