@@ -55,7 +55,7 @@ public class FloorIsLava : MonoBehaviour {
 	}
 	void Update() {
 		Player p = GameControls.player;
-		if(door != null && door.head != null && !GameControls.CINEMATIC && !p.life.DEAD) {
+		if(door != null && door.head != null && !GameControls.CINEMATIC && p != null && !p.life.DEAD) {
 			Vector2 dp = door.transform.position;
 			if(p != null) {
 				float targ = p.POSITION.x;
