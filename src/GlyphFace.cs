@@ -81,17 +81,16 @@ public class GlyphFace : MonoBehaviour {
 		sgb.transform.parent = transform;
 		sgb.transform.localPosition = Vector2.zero;
 
-		// The container attaches to this object, not to sgb, so the "glyphpart" objects stay
-		// empty.
-		dots.Add(AnimationBrain.CreateScon(gameObject, "glyphs", true));
+		// The container attaches to sgb, the "glyphpart" child.
+		dots.Add(AnimationBrain.CreateScon(sgb, "glyphs", true));
 		dots[index].LoadSprites(sprites);
 		if(index != 0){
 			for(int i = 0; i < n; i++){
 				dots[index].AddAnimation(i+"", i*6, 6, true);
 			}
 		}else{
-			// Part 0 also gets the face animations from RandomGlyph, which loads one of 0..n-1
-			// over "bg".
+			// Part 0 only has "bg": the face RandomGlyph asks it for is not found, so "bg" keeps
+			// playing.
 			dots[index].AddAnimation("bg", 12, 6, true);//this has eye and flare
 		}
 		dots[index].SetSortingLayers(spriteLayer+index, 1);
