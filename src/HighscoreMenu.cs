@@ -189,7 +189,8 @@ public class HighscoreMenu : MonoBehaviour
             LevelSettings.SetTileSet(LevelSettings.TileSet.Bones);
         }
 
-        sortSwitchButton.SetText(Language.Get("displaying") + " : " + Language.Get(s));
+        if(sortSwitchButton!=null)
+            sortSwitchButton.SetText(Language.Get("displaying") + " : " + Language.Get(s));
     }
 
     /// <summary>
