@@ -103,7 +103,10 @@ public class LifeShit : MonoBehaviour
 			flashtimer -= Time.deltaTime;
 			// Reapplied every frame while flashing so the flash color wins over whatever the
 			// renderer set this frame.
-			scon.SetColors(flashcolor);
+			if (scon != null)
+			{
+				scon.SetColors(flashcolor);
+			}
 		}
 	}
 
