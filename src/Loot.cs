@@ -123,7 +123,7 @@ public class Loot : MonoBehaviour
 	{
 		// With no active combo the loot falls. During a combo it drifts, and once TIMEVAL passes
 		// 0.66 it wobbles more the higher TIMEVAL rises.
-		if (StateSaver.COMBO != null && !StateSaver.COMBO.ISACTIVE)
+		if (StateSaver.COMBO == null || !StateSaver.COMBO.ISACTIVE)
 		{
 			curweight += Time.deltaTime * 10f;
 			if (curweight > 3f)
