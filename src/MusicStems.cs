@@ -108,10 +108,10 @@ public class MusicStems : MonoBehaviour {
 		float xx = 1f*Time.unscaledDeltaTime;
 		// Multiplying by timeScale slows the music along with slow motion and silences its pitch
 		// at a pause.
-		pitch = Mathf.Lerp(pitch,pitchTarget,xx) * Time.timeScale;
+		pitch = Mathf.Lerp(pitch,pitchTarget,xx);
 		for(int i=0;i<n;i++) {
 			
-			auds[i].pitch = pitch;
+			auds[i].pitch = pitch * Time.timeScale;
 			
 			float dif = vol[i] - auds[i].volume;
 			
