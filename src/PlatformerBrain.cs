@@ -327,7 +327,7 @@ public class PlatformerBrain : MonoBehaviour
 
     void OnCollisionStay2D(Collision2D c)
     {
-        if (checkForRoof && c.gameObject.layer == (int)GameSettings.SETTINGS.roofmask)
+        if (checkForRoof && ((1 << c.gameObject.layer) & (int)GameSettings.SETTINGS.roofmask) != 0)
         {
             body.velocity += new Vector2(0, -0.5f);
             lastSurface = c.gameObject.GetComponent<SurfaceBrain>();
