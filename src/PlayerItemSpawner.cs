@@ -273,17 +273,21 @@ public class PlayerItemSpawner : MonoBehaviour {
 		
 		if (unlockedOnly){
 			int c = inst.heads.Count;
-			// Only the last entry is checked, so this exclusion holds only while the shit head
-			// sits at the end of heads; because heads is scrambled on load, it can sit anywhere.
-			// Throws on an empty list.
-			if (inst.heads[inst.heads.Count-1].GetComponent<PlayerHead>().mType == PlayerHead.HeadType.shit){
+			// The shit head is excluded wherever it sits in heads, since heads is scrambled on
+			// load. Throws on an empty list.
+			int s = inst.heads.FindIndex(x => x.GetComponent<PlayerHead>().mType == PlayerHead.HeadType.shit);
+			if (s >= 0){
 				c--;
 			}
-			return inst.heads[Random.Range (0, c)];
+			int r = Random.Range (0, c);
+			if (s >= 0 && r >= s){
+				r++;
+			}
+			return inst.heads[r];
 		} else {
 			// The upper bound of the int Random.Range is exclusive, so the last entry of
 			// lockedheads is never picked here, while the unlocked branch above can pick any entry
-			// except a trailing shit head.
+			// except the shit head.
 			return inst.lockedheads[Random.Range(0, inst.lockedheads.Count-1)];
 		}
 	}
