@@ -50,7 +50,7 @@ public class ProgressPathPoint : MonoBehaviour {
 		ab.scon.SetScaleTarget(targetScale, targetScale);
 		
 		float s = Screen.width *0.04f;
-		float m = 1f;
+		float m = Camera.main.WorldToScreenPoint(Vector3.right).x - Camera.main.WorldToScreenPoint(Vector3.zero).x;
 		// The markers sit centred on the screen, one world-ish unit apart, and are raised by
 		// HUDPUSH.
 		Vector2 p = Camera.main.ScreenToWorldPoint(new Vector3(Screen.width*0.5f - m*n*0.5f +m*index, s*3f + s*GameSettings.HUDPUSH, 0));
