@@ -183,11 +183,10 @@ public class RoomDecorator : MonoBehaviour {
 				p = l[i];
 				RaycastHit2D hit = Physics2D.Raycast(p, Vector2.up, 1.28f, (int)GameSettings.SETTINGS.surfacemask);
 				if (!hit) {
-					for (int j = 0; j < g.groundpositions.Count; j++) {
-						// Every stored position within 0.5 of the chosen spot is matched. Removing
-						// inside this forward loop shifts later entries, so the one right after a
-						// removed match is skipped.
-						if ((g.groundpositions[j] - l[i]).magnitude < .5f) {
+					for (int j = g.groundpositions.Count - 1; j >= 0; j--) {
+						// Every stored position within 0.5 of the chosen spot is matched. The loop
+						// runs backwards, so removing a match does not shift entries still to check.
+						if ((g.groundpositions[j] - p).magnitude < .5f) {
 							index = j;
 							if (removeafteruse) {
 								g.groundpositions.RemoveAt(index);
