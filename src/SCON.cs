@@ -189,11 +189,16 @@ public class SCON : MonoBehaviour {
 		if(rends.Length>0){
 			color.a = 1;
 			for(int i = 0; i<rends.Length; i++){
-				// Returns right after the first renderer that matches.
+				// Returns right after the matching renderer when a single index is given.
 				if(rendindex==-1||rendindex==i){
 					rends[i].color = color;
-					return color;
+					if(rendindex==i){
+						return color;
+					}
 				}
+			}
+			if(rendindex==-1){
+				return color;
 			}
 		}
 		return Color.white;
