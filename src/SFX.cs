@@ -22,8 +22,8 @@ public class SFX : MonoBehaviour {
 	float killtimer;
 	public void KILLWHENDONE(){
 		killwhendone = true;
-		// Destroys the object shortly after this moment, counting from the current playback time.
-		killtimer = SOURCE.time+0.1f;
+		// Destroys the object shortly after the remaining playback time has run out.
+		killtimer = (SOURCE.clip!=null ? SOURCE.clip.length-SOURCE.time : 0)+0.1f;
 	}
 
 	float playtimer = 0;
@@ -173,10 +173,11 @@ public class SFX : MonoBehaviour {
 			}
 		}
 		if(clip==null){
-			// The first clip that is not cached goes into the next free slot. The slot is kept
+			// The first clip that is not cached goes into the next free slot, if any. The slot is kept
 			// only when loading succeeds.
-			clip = clips[clipsIndex] = Resources.Load<AudioClip>("sfx/"+name);
-			if(clip!=null){
+			clip = Resources.Load<AudioClip>("sfx/"+name);
+			if(clip!=null&&clipsIndex<clips.Length){
+				clips[clipsIndex] = clip;
 				clipsIndex++;
 			}
 		}
