@@ -12,17 +12,19 @@ public class ScoreScreen : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// A new scene resets the flag so the score menu can open again on the next death.
+	/// A new scene resets the flags so the score menu can open again on the next death.
 	/// </summary>
 	void OnLevelWasLoaded(int i)
 	{
 		playerdead = false;
+		gotup = false;
 	}
 	
 	void Update()
 	{
 		
-		// gotup records that the player stood at least once, and the delay restarts while alive.
+		// gotup records that the player stood at least once in this scene, and the delay restarts
+		// while alive.
 		if(!GameControls.player.WRECKED)
 		{
 			gotup = true;
