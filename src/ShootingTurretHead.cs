@@ -75,8 +75,8 @@ public class ShootingTurretHead : MonoBehaviour {
 		float toAngle = Mathf.Atan2(parent.phys.LATESTSURFACE.normal.y, parent.phys.LATESTSURFACE.normal.x);
 
 		float mod = angle - toAngle;
-		// Both angles come from Atan2 in radians, yet this wraps with degree constants.
-		mod = ( mod + 180) % 360 - 180;
+		// Both angles come from Atan2 in radians, so the difference is wrapped in radians.
+		mod = Mathf.Repeat(mod + Mathf.PI, 2f * Mathf.PI) - Mathf.PI;
 
 		if (mod < offset) {
 			this.direction = new Vector2(Mathf.Cos(angle), Mathf.Sin(angle));

@@ -355,6 +355,9 @@ namespace UnityEngine
 
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 
+        /// <summary>t wrapped into [0, length).</summary>
+        public static float Repeat(float t, float length) { return Clamp(t - (float)Math.Floor(t / length) * length, 0f, length); }
+
         /// <summary>Lerps the way round the circle that is shorter (degrees).</summary>
         public static float LerpAngle(float a, float b, float t)
         {
