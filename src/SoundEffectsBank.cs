@@ -575,8 +575,8 @@ public class SoundEffectsBank : MonoBehaviour
     {
         int i = rand (0, 3);
         if (i == 0) sfx.PLAYDETACHED ("sfx_cutise_02");
-        if (i == 0) sfx.PLAYDETACHED ("sfx_cutise_04");
-        if (i == 0) sfx.PLAYDETACHED ("sfx_cutise_07");
+        if (i == 1) sfx.PLAYDETACHED ("sfx_cutise_04");
+        if (i == 2) sfx.PLAYDETACHED ("sfx_cutise_07");
     }
 
 
