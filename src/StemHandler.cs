@@ -69,9 +69,9 @@ public class StemHandler : MonoBehaviour
         {
            
             bool isSame = false;
-            // The loop indexes inst.stems with this list's count, so the old instance must have at
-            // least as many stems.
-            if (stems != null && inst.stems != null)
+            // The loop indexes inst.stems with this list's count, so the old instance must have
+            // exactly as many stems.
+            if (stems != null && inst.stems != null && stems.Count == inst.stems.Count)
             {
                 isSame = true;
                 for (int i = 0; i < stems.Count; i++)
@@ -272,7 +272,7 @@ public class StemHandler : MonoBehaviour
         {
             NoHead();
         }
-        else if (GameControls.ENEMIESONSCREEN > 0&&p.HASEVERYTHING)
+        else if (GameControls.ENEMIESONSCREEN > 0&&p != null&&p.HASEVERYTHING)
         {
             Everything();
 
@@ -521,7 +521,7 @@ public class StemHandler : MonoBehaviour
             inst.inv = false;
             // Snaps all layers to the invincible stem's playback time; layers may drift while it
             // was the only one playing.
-            RealignStems(4);
+            if (inst.srcs.Count > 4) RealignStems(4);
         }
     }
 
