@@ -36,8 +36,7 @@ public class WalkerGenerator : MonoBehaviour
     GameObject wallcontainer;
 
     /// <summary>
-    /// Width of the walked bounds. After ResetWalker this starts from int.MaxValue minus
-    /// int.MinValue, which overflows until Walk narrows both edges.
+    /// Width of the walked bounds.
     /// </summary>
     private int LevelWidth
     {
@@ -102,8 +101,8 @@ public class WalkerGenerator : MonoBehaviour
         x = y = 0;
         // Bounds start at the extremes so the first Walk sets them. Walk(0,0) then re-creates the
         // origin cell so that cells[0] exists for firstcellposition.
-        left = ceiling = int.MinValue;
-        right = floor = int.MaxValue;
+        right = ceiling = int.MinValue;
+        left = floor = int.MaxValue;
         Walk(0, 0, true);
         firstcellposition = cells[0].pos;
         lastcellposition = Vector2.zero;
@@ -208,9 +207,10 @@ public class WalkerGenerator : MonoBehaviour
     public void EraseCell(int x, int y)
     {
         Cell c = GetCell(x, y, true);
-        if (c != null)
+        while (c != null)
         {
             cells.Remove(c);
+            c = GetCell(x, y, true);
         }
     }
 
@@ -223,9 +223,10 @@ public class WalkerGenerator : MonoBehaviour
        
         empties.Add(new Cell(x, y));
         Cell c = GetCell(x, y,true);
-        if (c!=null)
+        while (c!=null)
         {
             cells.Remove(c);
+            c = GetCell(x, y, true);
         }
     }
 
