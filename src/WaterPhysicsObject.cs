@@ -38,6 +38,7 @@ public class WaterPhysicsObject : MonoBehaviour
     float waterWeight;
     int waterbodies;
     float weight;
+    float savedMaxVel;
 
     public bool slowInWater = true;
 
@@ -120,6 +121,7 @@ public class WaterPhysicsObject : MonoBehaviour
         // Weight is saved here and restored in OutOfWater, so entering twice without leaving would
         // save the water weight.
         weight = phys.weight;
+        savedMaxVel = maxvel.maxVel;
         maxvel.maxVel = 2f;
         phys.SetWeight(waterWeight);
         Vector2 v = phys.VELOCITY;
@@ -136,7 +138,7 @@ public class WaterPhysicsObject : MonoBehaviour
         waterbodies = 0;
         phys.GROUNDED = false;
         phys.SetWeight(weight);
-        maxvel.maxVel = 9999f;
+        maxvel.maxVel = savedMaxVel;
         // Doubling velocity on exit gives a small boost out of the water.
         phys.VELOCITY *= 2f;
         inWater = false;
@@ -159,6 +161,7 @@ public class WaterPhysicsObject : MonoBehaviour
             // A MaxVelocity added here starts effectively unlimited until water sets it to 2.
             water.maxvel.maxVel = 99999f;
         }
+        water.savedMaxVel = water.maxvel.maxVel;
         water.circ = obj.AddComponent<CircleCollider2D>();
         water.circ.radius = 0.1f;
         // Layer 18 is set on the small 0.1 radius sensor; the water overlap depends on that
