@@ -244,6 +244,7 @@ public class WorldSnakeHead:MonoBehaviour
 						limbs [bp_parents [i]].AddChild (wl);
 						wl.SetParent (limbs [bp_parents [i]], this);
 						wl.SetAim (bp_angles [i]);
+						wl.index = limbs.Count;
 						limbs.Add (wl);
 
 						root.CalcDepth ();
