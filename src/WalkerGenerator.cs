@@ -222,12 +222,7 @@ public class WalkerGenerator : MonoBehaviour
     {
        
         empties.Add(new Cell(x, y));
-        Cell c = GetCell(x, y,true);
-        while (c!=null)
-        {
-            cells.Remove(c);
-            c = GetCell(x, y, true);
-        }
+        EraseCell(x, y);
     }
 
     public void InverseWalk(int x, int y)
