@@ -155,15 +155,13 @@ public class DPrtcls : MonoBehaviour {
         Color color = scon.FLICKER != null ? scon.FLICKER.GenColor(0) : scon.GetColor(0);
         return Spawn(t, pos, color, dir); }
     /// <summary>
-    /// Returns null when the pool is full or during the startup delay. A particle is taken from the
-    /// pool before the delay check, so during the delay it is activated and left running with its
-    /// reset defaults.
+    /// Returns null when the pool is full or during the startup delay.
     /// </summary>
     public static DPrtclsObjct Spawn(Type t, Vector2 pos, Color color, Vector2 dir) {
 
+        if (inst.totalTime > 0) return null;
         DPrtclsObjct part = inst.GetPooled(pos);
         if (part == null) return null;
-        if (inst.totalTime > 0) return null;
 
         // Alpha is forced to opaque; translucency comes only from the background blend passed to
         // SetColor.

@@ -84,6 +84,7 @@ public class ToolsTests
         World.Run(0.2f);
         SCON scon = GameControls.player.scon;
         Assert.Null(DPrtcls.Spawn(DPrtcls.Type.blood, Vector2.zero, scon));
+        Assert.DoesNotContain(Object.FindObjectsOfType<DPrtclsObjct>(), p => p.ALIVE);
         World.Run(1f);
         DPrtclsObjct boom = DPrtcls.Spawn(DPrtcls.Type.bigexplosion, Vector2.zero, scon);
         DPrtclsObjct note = DPrtcls.Spawn(DPrtcls.Type.musicnote, Vector2.zero, scon);
