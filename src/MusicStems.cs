@@ -164,7 +164,7 @@ public class MusicStems : MonoBehaviour {
 		// Clearing to ambience first means stems left out of the mood's list end up silent.
 		OnlyAmbience();
 		foreach(int i in s) {
-			SetVolume(i,1.0f*0);
+			SetVolume(i,1.0f);
 		}		
 	}
 	
