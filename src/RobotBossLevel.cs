@@ -110,9 +110,9 @@ public class RobotBossLevel : MonoBehaviour
 		}
 
 		if (spawnHead) {
-			dec.SpawnBackPackRack(ss, PlayerItemSpawner.GetLockedBackpack(3));
-		} else {
 			dec.SpawnHeadTomb(ss, PlayerItemSpawner.GetLockedHead(4));
+		} else {
+			dec.SpawnBackPackRack(ss, PlayerItemSpawner.GetLockedBackpack(3));
 		}
 
 		StemHandler.Nothing(-1f);

@@ -67,6 +67,7 @@ public class BossTests
     {
         using var god = new Godmode();
         Load("RobotBoss", "1 space");
+        Assert.Equal(Backpack.Type.invincibility, Find<BackpackRack>().carriedItem.GetComponent<Backpack>().mType);
         RobotKing king = Find<RobotKing>();
         RobotKingCrack[] cracks = Object.FindObjectsOfType<RobotKingCrack>();
         LifeShit[] hatches = Object.FindObjectsOfType<RobotKingHatch>().Where(h => h.underMyCover != null)
