@@ -281,7 +281,7 @@ public class RoomDecorator : MonoBehaviour {
 				}
 			}
 		} else if (item == "backpack" && !spawnedUnlock && PlayerItemSpawner.BackpackIsLocked(Backpack.Type.ball) && UnityEngine.Random.Range(0, 100) < 90) {
-			s.subject = spawner.Spawn(PlayerItemSpawner.GetLockedBackpack(2), pos);
+			s.subject = spawner.Spawn(PlayerItemSpawner.GetLockedBackpack(4), pos);
 			spawnedUnlock = true;
 		} else if (item == "backpack" && !spawnedUnlock && CurrentLevelCounter.IsLevel("cavecorridor") && PlayerItemSpawner.BackpackIsLocked(Backpack.Type.fastShot)) {
 			s.subject = spawner.Spawn(PlayerItemSpawner.GetLockedBackpack(2), pos);

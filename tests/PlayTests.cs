@@ -178,6 +178,8 @@ public class PlayTests
         {
             Player p = Enter(scene);
             StateSaver.RUNECOUNT = 5;
+            if (scene == "CaveCorridor")
+                Assert.Equal(Backpack.Type.ball, Object.FindObjectsOfType<SellAltar>().Single(s => s.ITEMTYPE == "backpack").subject.GetComponent<Backpack>().mType);
             SellAltar table = Object.FindObjectsOfType<SellAltar>().First(s => s.ITEMTYPE == "gun");
             Gun gun = table.subject.GetComponent<Gun>();
             int cost = table.cost;
